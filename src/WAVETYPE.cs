@@ -1,0 +1,37 @@
+/// <summary>
+/// Values are explicit and not grouped by kind, so new types must append after 27 rather than
+/// renumber.
+/// </summary>
+public enum WAVETYPE {
+	WAVETYPE_NORMAL = 0,
+	WAVETYPE_FAST = 1,
+	WAVETYPE_SLOW = 2,
+	WAVETYPE_MIXED_SPEED = 3,
+	WAVETYPE_BOSS = 4,
+	WAVETYPE_MEGABOSS = 5,
+	WAVETYPE_BOSS_X2 = 6,
+	WAVETYPE_MEGABOSS_X2_BOSS_X2 = 7,
+	WAVETYPE_MEGABOSS_X2 = 8,
+	WAVETYPE_MEGABOSS_X3 = 9,
+	/// <summary>
+	/// The suffixed groups follow a fixed order of normal, fast, slow, mixed in steps of four.
+	/// </summary>
+	WAVETYPE_NORMAL20 = 10,
+	WAVETYPE_FAST20 = 11,
+	WAVETYPE_SLOW20 = 12,
+	WAVETYPE_MIXED20 = 13,
+	WAVETYPE_NORMAL30 = 14,
+	WAVETYPE_FAST30 = 15,
+	WAVETYPE_SLOW30 = 16,
+	WAVETYPE_MIXED30 = 17,
+	WAVETYPE_NORMAL40 = 18,
+	WAVETYPE_FAST40 = 19,
+	WAVETYPE_SLOW40 = 20,
+	WAVETYPE_MIXED40 = 21,
+	WAVETYPE_BOSS_X4 = 22,
+	WAVETYPE_BOSS_X6 = 23,
+	WAVETYPE_BOSS_X8 = 24,
+	WAVETYPE_MEGABOSS_X4_BOSS_X2 = 25,
+	WAVETYPE_MEGABOSS_X6_BOSS_X3 = 26,
+	WAVETYPE_MEGABOSS_X8 = 27,
+}

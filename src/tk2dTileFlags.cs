@@ -1,0 +1,10 @@
+/// <summary>
+/// Flags sit in the top byte, leaving the low 24 bits free for a tile index.
+/// </summary>
+[System.Flags]
+public enum tk2dTileFlags {
+	None = 0,
+	FlipX = 0x01000000,
+	FlipY = 0x02000000,
+	Rot90 = 0x04000000,
+}
