@@ -5,21 +5,25 @@ using System.IO;
 
 public enum TowerType
 {
-	Blaster,
 	Glue,
+	Blaster,
 	Boomerang,
 	Shuriken,
+	Superball = Shuriken,
 	Flashlight,
 	PiggyBank,
+	Battery,
 	Crossbow,
 	PotOGold,
 	JackOBlaster,
-	Battery,
-	Spider,
 	UFO,
-	Oil,
+	Spider,
 	Whirlwind,
-	PunchingGlove
+	Oil,
+	PunchingGlove,
+	None,
+	NumTowerTypes,
+	numTypes = NumTowerTypes
 }
 
 public enum EditorMode
@@ -1656,9 +1660,10 @@ public class GameManager : MonoBehaviour
 
 	public void SetDestTile(int i, int j, GameTile.Direction incomingDirection)
 	{
+		GameTile gt;
 		for (int a = 0; a < mapW; ++a) {
 			for (int b = 0; b < mapH; ++b) {
-				GameTile gt = theMap[a,b].GetComponent<GameTile>();
+				gt = theMap[a,b].GetComponent<GameTile>();
 				if (i == a && j == b) {
 					gt.SetIsSpawn(false);
 					gt.SetIsDest(true, incomingDirection);
@@ -1682,7 +1687,7 @@ public class GameManager : MonoBehaviour
 		} else if (incomingDirection == GameTile.Direction.eRight) {
 			newDir = GameTile.Direction.eLeft;
 		}
-		GameTile gt = theMap[Dest_i, Dest_j].GetComponent<GameTile>();
+		gt = theMap[Dest_i, Dest_j].GetComponent<GameTile>();
 		gt.blockUp = (newDir != GameTile.Direction.eUp);
 		gt.blockDown = (newDir != GameTile.Direction.eDown);
 		gt.blockLeft = (newDir != GameTile.Direction.eLeft);

@@ -477,7 +477,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		tk2dSprite sbedObj = bedObj.GetComponent<tk2dSprite>();
 		// For an eING approach the bed moves one tile left and is mirrored in x, so it faces the
 		// incoming path.
-		if (directionOnScreen == GameTile.Direction.eING) {
+		if (directionOnScreen == GameTile.Direction.eLeft) {
 			--xBedLoc;
 			sbedObj.transform.localScale = new Vector3(-1, 1, 1);
 		}

@@ -70,7 +70,7 @@ public class NewsPanel1 : MonoBehaviour
 		webSprite.transform.parent = newsImageAnchor.transform;
 		webSprite.transform.localPosition = new Vector3(0f, 0f, 0f);
 		NewsPanel2 newsPanel = webSprite.GetComponent<NewsPanel2>();
-		newsPanel.wasTriggeredByUser = true;
+		newsPanel.wasTriggeredByUser = false;
 	}
 	
 	void OnNewsButton() {

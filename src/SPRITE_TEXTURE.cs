@@ -1,0 +1,17 @@
+/// <summary>
+/// Background of the old level file format, stored as Int32 and mapped to a Tileset on load, in
+/// the same order.
+/// </summary>
+public enum SPRITE_TEXTURE {
+	SPRITE_TEXTURE_GRAVEYARD_BG = 0,
+	SPRITE_TEXTURE_MARS_BG = 1,
+	SPRITE_TEXTURE_OCEAN_BG = 2,
+	SPRITE_TEXTURE_JURASSICPARK_BG = 3,
+	SPRITE_TEXTURE_VALENTINE_BG = 4,
+	SPRITE_TEXTURE_PATTY_BG = 5,
+	SPRITE_TEXTURE_EASTER_BG = 6,
+	SPRITE_TEXTURE_JULY_BG = 7,
+	SPRITE_TEXTURE_HALLOWEEN_BG = 8,
+	SPRITE_TEXTURE_TURKEY_BG = 9,
+	SPRITE_TEXTURE_XMAS_BG = 10,
+}
