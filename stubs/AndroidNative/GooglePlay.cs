@@ -9,6 +9,9 @@ public class GooglePlayConnection : Singletone<GooglePlayConnection>
 
 	public static GPConnectionState state { get { return _instance != null ? _instance.connection : GPConnectionState.STATE_UNCONFIGURED; } }
 
+	// The device's Google Play services are too old to connect (a setting of the host).
+	public static bool servicesOutdated;
+
 	public static void CheckState() { }
 
 	public void start(int clientsToUse)
@@ -16,6 +19,10 @@ public class GooglePlayConnection : Singletone<GooglePlayConnection>
 		Engine.Print("google play: connect");
 		connection = GPConnectionState.STATE_CONNECTING;
 		later(() => {
+			if (servicesOutdated) {
+				dispatch("google_play_services_connection_failed");
+				return;
+			}
 			connection = GPConnectionState.STATE_CONNECTED;
 			dispatch("player_connected");
 		});
