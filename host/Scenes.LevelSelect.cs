@@ -13,6 +13,8 @@ namespace Host
 		static readonly string[] previewSprites = { "mp_blank", "mp_doodad_small1", "mp_doodad_small2", "mp_doodad_small3",
 			"mp_doodad_large1", "mp_doodad_large2", "mp_present", "mp_plate_small1", "mp_plate_small2", "mp_plate_large1", "mp_bed", "mp_door" };
 
+		static readonly string[] roadSprites = { "mp_road_ew", "mp_road_ne", "mp_road_ns", "mp_road_nw", "mp_road_se", "mp_road_sw", "mp_road_end" };
+
 		static readonly string[] iconSprites = { "biGlue", "biBlaster", "biBoomerang", "biShuriken", "biFlashlight", "biPiggyBank",
 			"biBattery", "biCrossbow", "biPotOGold", "biJack", "biUFO", "biSpider", "biWhirlwind", "biOil", "biPunchingGlove",
 			"badgeEasy", "badgeNormal", "badgeHard", "badgeCreeps", "badgeSell", "badgeObstacles", "badgePerfect", "badgeWin" };
@@ -25,8 +27,8 @@ namespace Host
 			brain.previewObjectPoolManager = Add<GameObjectPoolManager>("PreviewPool", mb);
 			brain.scrollDrag = 40;
 			brain.centerSpeed = 3;
-			brain.upSpeed = 10;
-			brain.downSpeed = -10;
+			brain.upSpeed = -10;
+			brain.downSpeed = 10;
 			brain.iconSpacing = 0.05f;
 			brain.iconSpan = 2.5f;
 			brain.adScale = 1;
@@ -40,26 +42,24 @@ namespace Host
 				string set = ((Tileset)i).ToString().Substring(1);
 				brain.previewTilePrefabs[i] = PreviewPiece("PreviewTile_" + set, previewSprites);
 				CreepsPath path = Prefab("PreviewPath_" + set).AddComponent<CreepsPath>();
+				brain.previewPathPrefabs[i] = path.gameObject;
 				path.pathDirections = new List<GameTile.Direction>();
 				path.roadTilePrefabs = new GameObject[7];
 				for (int r = 0; r < 7; r++)
-					path.roadTilePrefabs[r] = PreviewPiece("Road_" + set + r);
+					path.roadTilePrefabs[r] = PreviewPiece("Road_" + set + r, roadSprites[r]);
 			}
 			brain.corner_nw = Prefab("Corner_NW");
 			brain.corner_ne = Prefab("Corner_NE");
 			brain.corner_sw = Prefab("Corner_SW");
 			brain.corner_se = Prefab("Corner_SE");
-			tk2dSprite icon = Add<tk2dSprite>("BuildIcon");
-			icon.Collection = Collection(iconSprites);
-			Engine.MakePrefab(icon.gameObject);
-			brain.genericBuildIconSpritePrefab = icon;
+			brain.genericBuildIconSpritePrefab = Sprite("BuildIcon", null, 0, 0, iconSprites);
+			Engine.MakePrefab(brain.genericBuildIconSpritePrefab.gameObject);
 
 			// Level pack covers: a strip dragged by the scroller below it, and the slider thumb.
 			GameObject covers = brain.levelPackCoverUIGroup_Android = Obj("LevelPackCoverUIGroup_Android");
 			dialogs.Add(covers);
 			LevelPackCoverAnchor strip = Add<LevelPackCoverAnchor>("LevelPackCoverAnchor", covers, 0, 0.15f);
 			strip.maxOffset = -3.3f;
-			brain.levelPackSelectPreviewAnchor = strip.gameObject;
 			rui_instantbutton3 scroller = Button("LevelPackCoverScroller", covers, 0, -0.55f, strip.gameObject, "OnLevelPackCoverRelease", "OnLevelPackCoverPress");
 			scroller.holdMessageName = "OnLevelPackCoverHold";
 			scroller.allowInputEvenIfMovedTooFar = true;
@@ -92,8 +92,11 @@ namespace Host
 			brain.textHighScore = Text("HighScore", levels, 0, -0.6f);
 			brain.textLevelPack = Text("LevelPack", levels, 0, 0.85f);
 			brain.textGameTypeSurvival = Text("GameTypeSurvival", levels, -1.3f, 0.6f);
+			brain.textGameTypeSurvival.text = "Survival";
 			brain.textGameTypeEndurance = Text("GameTypeEndurance", levels, -1.3f, 0.6f);
+			brain.textGameTypeEndurance.text = "Endurance";
 			brain.textGameTypeDoorbuster = Text("GameTypeDoorbuster", levels, -1.3f, 0.6f);
+			brain.textGameTypeDoorbuster.text = "Doorbuster";
 
 			GameObject difficulty = brain.chooseDifficultyDialog = Dialog("ChooseDifficultyDialog", null, -2);
 			Button("EasyButton", difficulty, -0.5f, 0, mb, "StartEasyGame");
