@@ -10,11 +10,16 @@ namespace Host
 	public static partial class Scenes
 	{
 		static readonly List<GameObject> made = new List<GameObject>();
+		static tk2dSpriteCollectionData creepArt;
 
 		static void BuildGameScene()
 		{
 			Camera cam = MainCamera(1);
 			TowerData td = Add<TowerData>("_TowerData");
+			GameObject pools = Obj("_Pools"), boom = Boom("Explosion"), poof = Boom("Poof"), splat = Boom("Splat");
+			GameObjectPool[] pool = {
+				Pool("Explosions", pools, boom, 4), Pool("PinkPoofs", pools, Boom("PinkPoof"), 10), Pool("CoinFloaters", pools, Floater("CoinFloater"), 6),
+				Pool("SparkFloaters", pools, Floater("SparkFloater"), 2), Pool("FullFloaters", pools, Floater("FullFloater"), 2) };
 			GameManager gm = Add<GameManager>("GameManager", Obj("_Managers"));
 			GameObject g = gm.gameObject;
 			gm.def = new LevelDef();
@@ -30,7 +35,6 @@ namespace Host
 			gm.backdropPrefab = P("Backdrop");
 			gm.specialSplosionColors = new Color[] { Color.white };
 
-			GameObject boom = Boom("Explosion"), poof = Boom("Poof"), splat = Boom("Splat");
 			gm.explosionPrefab = boom;
 			gm.poofWhitePrefab = poof;
 			gm.noSmokingPrefab = Boom("NoSmoking");
@@ -43,6 +47,16 @@ namespace Host
 			gm.largeScorchPrefab.tag = "Scorch L";
 			gm.smallScorchPrefab = P("ScorchS");
 			gm.smallScorchPrefab.tag = "Scorch S";
+			gm.explosionPool = pool[0];
+			gm.pinkPoofPool = pool[1];
+			gm.coinfloaterPool = pool[2];
+			gm.sparkfloaterPool = pool[3];
+			gm.fullfloaterPool = pool[4];
+			gm.sparkFloaterPrefab = pool[3].gameObjectPrefab;
+			gm.fullFloaterPrefab = pool[4].gameObjectPrefab;
+			gm.splatPoolManager = Add<GameObjectPoolManager>("Splats", pools);
+			gm.projectilePoolManager = Add<GameObjectPoolManager>("Projectiles", pools);
+			gm.creepPoolManager = Add<GameObjectPoolManager>("CreepPool", pools);
 			gm.spawnCreepSound = Clip("creep_spawn");
 			gm.poofOutSound = Clip("poof");
 
@@ -61,7 +75,7 @@ namespace Host
 			gm.fancyBedPrefab = P("FancyBed");
 			FancyBed bed = gm.fancyBedPrefab.AddComponent<FancyBed>();
 			bed.mySprite = Add<tk2dSprite>("Sprite", bed.gameObject);
-			bed.myHPText = Text("HP", Obj("Backing", Obj("BedHP", bed.gameObject, 0, -0.1f, -0.1f)));
+			bed.myHPText = Text("HP", Obj("BedHP", bed.gameObject, 0, -0.1f, -0.1f));
 			bed.myHPText.text = "10";
 
 			// the door and the doodads
@@ -101,6 +115,8 @@ namespace Host
 
 			// creeps: speed, HP, cash and bed damage multipliers
 			GameObject slow = P("SlowEffect");
+			creepArt = Collection();
+			creepArt.spriteSize = new Vector3(0.2f, 0.2f, 0);	// what a tap on a creep hits
 			gm.creepSlowPrefab = Creep("CreepSlow", CreepType.eSlow, 0.6f, 1.5f, 1, 1, slow);
 			gm.creepNormal1Prefab = Creep("CreepNormal1", CreepType.eNormal1, 1, 1, 1, 1, slow);
 			gm.creepNormal2Prefab = Creep("CreepNormal2", CreepType.eNormal2, 1, 1.2f, 1.2f, 1, slow);
@@ -115,19 +131,6 @@ namespace Host
 			gm.healthBarPrefab = P("HealthBar");
 			HealthBar bar = gm.healthBarPrefab.AddComponent<HealthBar>();
 			bar.barSprite = Add<tk2dSprite>("Bar", bar.gameObject);
-
-			// pools and floaters
-			GameObject pools = Obj("_Pools");
-			gm.fullFloaterPrefab = Floater("FullFloater");
-			gm.sparkFloaterPrefab = Floater("SparkFloater");
-			gm.explosionPool = Pool("Explosions", pools, boom, 4);
-			gm.pinkPoofPool = Pool("PinkPoofs", pools, Boom("PinkPoof"), 10);
-			gm.coinfloaterPool = Pool("CoinFloaters", pools, Floater("CoinFloater"), 6);
-			gm.sparkfloaterPool = Pool("SparkFloaters", pools, gm.sparkFloaterPrefab, 2);
-			gm.fullfloaterPool = Pool("FullFloaters", pools, gm.fullFloaterPrefab, 2);
-			gm.splatPoolManager = Add<GameObjectPoolManager>("Splats", pools);
-			gm.projectilePoolManager = Add<GameObjectPoolManager>("Projectiles", pools);
-			gm.creepPoolManager = Add<GameObjectPoolManager>("CreepPool", pools);
 
 			// towers, their projectiles and the menus
 			td.towerPrefab_Blaster1 = Upgrades("Blaster", TowerType.Blaster, 180, 2, (t, l) => Shooter(t, 0.6f, 0.8f, Proj("BlasterShot" + l, 60 * l, 3, splat)));
@@ -145,14 +148,14 @@ namespace Host
 			});
 			td.towerPrefab_Crossbow1 = Upgrades("Crossbow", TowerType.Crossbow, 550, 1, (t, l) => Shooter(t, 0.9f, 1.2f, Proj("Bolt", 80, 4, splat, p => p.doesNotTrackTarget = p.canNotBeBlocked = true), true));
 			td.towerPrefab_PotOGold1 = Upgrades("PotOGold", TowerType.PotOGold, 300, 1, (t, l) => {
-				t.range = 0.4f;
-				t.secondsToCoolDown = 1.5f;
+				t.range = 0.5f;
+				t.secondsToCoolDown = 1.2f;
 				t.pulsePrefab = t.pulseSplatPrefab = t.pulseSplatPrefab2 = poof;
-				t.pulseDamage = 20;
+				t.pulseDamage = 40;
 				t.stealsCoins = true;
 			});
-			td.towerPrefab_JackOBlaster1 = Upgrades("JackOBlaster", TowerType.JackOBlaster, 320, 1, (t, l) => Blaster(t, splat));
-			td.towerPrefab_PunchingGlove1 = Upgrades("PunchingGlove", TowerType.PunchingGlove, 1000, 1, (t, l) => Blaster(t, splat));
+			td.towerPrefab_JackOBlaster1 = Upgrades("JackOBlaster", TowerType.JackOBlaster, 320, 1, (t, l) => BlastGun(t, splat));
+			td.towerPrefab_PunchingGlove1 = Upgrades("PunchingGlove", TowerType.PunchingGlove, 1000, 1, (t, l) => BlastGun(t, splat));
 			td.towerPrefab_PiggyBank1 = Upgrades("PiggyBank", TowerType.PiggyBank, 350, 2, null);
 			for (GameObject p = td.towerPrefab_PiggyBank1; p; p = p.GetComponent<TowerBrain>().upgradeToThisTowerPrefab)
 			{
@@ -413,7 +416,7 @@ namespace Host
 			c.myBlasterSplats = new List<GameObject>();
 			c.deathSounds = new[] { Clip("creep_death") };
 			go.AddComponent<SphereCollider>().radius = 0.1f;
-			Add<tk2dSprite>("AnimatedSprite", go);
+			Add<tk2dSprite>("AnimatedSprite", go).Collection = creepArt;
 			return go;
 		}
 
@@ -449,7 +452,7 @@ namespace Host
 		}
 
 		// A blast tower: a short-lived box in front of the turret hits each creep in it once.
-		static void Blaster(TowerTurret t, GameObject splat)
+		static void BlastGun(TowerTurret t, GameObject splat)
 		{
 			t.range = 0.5f;
 			t.secondsToCoolDown = 1.5f;
@@ -461,6 +464,7 @@ namespace Host
 			box.extents = new Vector3(0.25f, 0.08f, 0.5f);
 			box.isTrigger = true;
 			blast.AddComponent<Blast>();
+			blast.AddComponent<tk2dSprite>();
 			C1Explosion c = blast.AddComponent<C1Explosion>();
 			c.ignoreScale = true;
 			c.scaleUpTime = c.fadeLastFrameSeconds = 0.2f;

@@ -52,6 +52,17 @@ public class C1Explosion : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Sent down a creep that dies: a pooled one-shot riding on it goes back to its pool first.
+    /// </summary>
+    void PutOneShotAnims()
+    {
+        if (myPool != null)
+        {
+            myPool.Put(topLevelObj ? topLevelObj : gameObject);
+        }
+    }
+
     void Update()
     {
         if (fading)

@@ -1069,6 +1069,7 @@ public class GameManager : MonoBehaviour
 				if (currentScore == 0) {
 					showGameOverDialogDelay = youLoseShameTime;
 					gameOver = true;
+					bedHP = 0;	// out of time: the summary reads the game as lost
 					return;
 				}
 			}
@@ -2645,7 +2646,7 @@ public class GameManager : MonoBehaviour
 		// pause menu opens unless the game-over summary is showing.
 		if (isPaused) {
 			SaveGameInProgress();
-			Creeps1FileIO.SetIsGameInProgress(true);
+			Creeps1FileIO.SetIsGameInProgress(!gameOver);	// a finished game leaves nothing to resume
 			SavePendingGameStats();
 			restartConfirmationDialog.SetActive(false);
 			if (!gameOverSummaryDialog.activeSelf) {

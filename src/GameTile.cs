@@ -408,6 +408,7 @@ public class GameTile : MonoBehaviour
         {
             // instantiate the bed!
             GameObject bedObj = (GameObject)Object.Instantiate(gameManager.fancyBedPrefab);
+            myFancyBed = bedObj;
             gameManager.myFancyBed = bedObj.GetComponent<FancyBed>();
             gameManager.myFancyBed.transform.position = transform.position;
             gameManager.myFancyBed.transform.parent = transform;

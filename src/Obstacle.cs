@@ -23,6 +23,7 @@ public class Obstacle : MonoBehaviour
 	public int sparksValue;
 	
 	private bool isDead;
+	private HealthBar myHealthBar;
 	
 	static GameManager gameManager;
 	
@@ -60,6 +61,7 @@ public class Obstacle : MonoBehaviour
 		}
 		
 		health -= damageAmount;
+		ShowHealth();
 		if (health <= 0)
 		{
 			KillMeNow();
@@ -119,10 +121,25 @@ public class Obstacle : MonoBehaviour
 		
 		// the direct hit and its splash both land on the obstacle
 		health -= (proj.damage + proj.splashDamage) * proj.damageMult;
+		ShowHealth();
 		if (health <= 0)
 		{
 			KillMeNow();
 		}
+	}
+	
+	// the creeps' health bar, over the doodad while it is being hit
+	void ShowHealth()
+	{
+		if (!myHealthBar)
+		{
+			GameObject bar = (GameObject)Instantiate(gameManager.healthBarPrefab);
+			bar.transform.parent = transform;
+			bar.transform.localPosition = new Vector3(0f, 0.15f, -0.04f);
+			myHealthBar = bar.GetComponent<HealthBar>();
+		}
+		myHealthBar.SetPercent(health / maxHP);
+		myHealthBar.Show(false);
 	}
 	
 	void OnTriggerStay(Collider other)

@@ -178,7 +178,7 @@ public class Projectile : MonoBehaviour {
                     // moving forward.
                     if( !targetObj ) {
                         transform.Rotate( transform.forward, maxTurnRate * Time2.deltaTime, Space.World );
-                        transform.Translate( speedPerSecond * Time2.deltaTime, 0, 0, Space.World );
+                        transform.Translate( speedPerSecond * Time2.deltaTime, 0, 0, Space.Self );
                     }
                 }
                 else {
@@ -210,10 +210,10 @@ public class Projectile : MonoBehaviour {
             float d = targetDir.magnitude - 0.125f; // account for target's radius
             float speedThisFrame = speedPerSecond * Time2.deltaTime;
             speedThisFrame = Mathf.Min( d, speedThisFrame ); // prevent overshooting target
-            transform.Translate( speedThisFrame, 0, 0, Space.World );
+            transform.Translate( speedThisFrame, 0, 0, Space.Self );
         }
         else {
-            transform.Translate( speedPerSecond * Time2.deltaTime, 0, 0, Space.World );
+            transform.Translate( speedPerSecond * Time2.deltaTime, 0, 0, Space.Self );
         }
 
         // if we are off-camera
