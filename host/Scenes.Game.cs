@@ -33,6 +33,11 @@ namespace Host
 			gm.creepsGroup = Obj("Creeps", null, 0, 0, -0.2f);
 			gm.backdropGroup = gm.backdropsGroup = Obj("backdrops", null, 0, 0, 1);
 			gm.backdropPrefab = P("Backdrop");
+			SuperTimerBar timer = gm.backdropPrefab.AddComponent<SuperTimerBar>();
+			timer.myBar = Add<tk2dUIProgressBar>("SuperTimerBar", timer.gameObject, 0, 0.75f, -0.3f);
+			timer.myBar.gameObject.SetActive(false);
+			Engine.activeChanged -= PrintPiece;
+			Engine.activeChanged += PrintPiece;
 			gm.specialSplosionColors = new Color[] { Color.white };
 
 			gm.explosionPrefab = boom;
@@ -66,6 +71,10 @@ namespace Host
 			gt.pathDebugText = Text("PathDebug", tile);
 			gt.pathSprite = Add<tk2dSprite>("PathArrow", tile);
 			gt.myBatteryPoweredSprite = Add<tk2dSprite>("BatteryPowered", tile);
+			gt.myBatteryPoweredSprite.gameObject.SetActive(false);
+			gt.myOilSprite = Obj("Oil", tile, 0, 0, -0.05f);
+			gt.myOilSprite.AddComponent<tk2dSprite>();
+			gt.myOilSprite.SetActive(false);
 			Hit(tile, tile, "OnRelease", 0.125f);
 			gm.gameTilePrefab = tile;
 			gm.pathPrefab = P("CreepsPath");
@@ -93,7 +102,7 @@ namespace Host
 			gm.doodadPrefab_Plate_S_Raised = Doodad("PlateSRaised", DoodadType.ePlate_S_Raised, 1, 0, false, true);
 			gm.doodadPrefab_Present = Doodad("Present", DoodadType.ePresent, 100, 10);
 			gm.doodadPrefab_Present.GetComponent<Obstacle>().isSweaterPresent = true;
-			gm.doodadPrefab_Present_Sparks = Doodad("PresentSparks", DoodadType.ePresent_Sparks, 100, 25);
+			gm.doodadPrefab_Present_Sparks = Doodad("PresentSparks", DoodadType.ePresent_Sparks, 100, 50);
 			gm.doodadPrefab_Present_Boomerang = Doodad("PresentBoomerang", DoodadType.ePresent_Boomerang, 100);
 			gm.doodadPrefab_Present_Crossbow = Doodad("PresentCrossbow", DoodadType.ePresent_Crossbow, 100);
 			gm.doodadPrefab_Present_Flashlight = Doodad("PresentFlashlight", DoodadType.ePresent_Flashlight, 100);
@@ -160,7 +169,7 @@ namespace Host
 			for (GameObject p = td.towerPrefab_PiggyBank1; p; p = p.GetComponent<TowerBrain>().upgradeToThisTowerPrefab)
 			{
 				PiggyBank pig = p.AddComponent<PiggyBank>();
-				pig.maxCoins = 300 + 300 * p.GetComponent<TowerBrain>().towerLevel;
+				pig.maxCoins = 400 * p.GetComponent<TowerBrain>().towerLevel;
 				pig.interestPercentage = 0.1f;
 			}
 			td.towerPrefab_Battery1 = Upgrades("Battery", TowerType.Battery, 50, 1, null);
@@ -175,13 +184,13 @@ namespace Host
 			gm.TornadoPrefab.GetComponent<Tornado>().speedScale = 1;
 			gm.creepHookPrefab = P("CreepHook");
 			gm.creepHookPrefab.AddComponent<CreepHook>();
-			td.towerPrefab_Spider = Power("Spider", TowerType.Spider);
+			td.towerPrefab_Spider = Power("Spider", TowerType.Spider, 1000);
 			td.towerPrefab_Spider.AddComponent<SpiderTower>().SpiderPrefab = gm.SpiderPrefab;
-			td.towerPrefab_UFO = Power("UFO", TowerType.UFO);
+			td.towerPrefab_UFO = Power("UFO", TowerType.UFO, 600);
 			td.towerPrefab_UFO.AddComponent<UFOTower>().SpiderPrefab = gm.UFOPrefab;
-			td.towerPrefab_Whirlwind = Power("Whirlwind", TowerType.Whirlwind);
+			td.towerPrefab_Whirlwind = Power("Whirlwind", TowerType.Whirlwind, 750);
 			td.towerPrefab_Whirlwind.AddComponent<WhirlwindTower>().TornadoPrefab = gm.TornadoPrefab;
-			td.towerPrefab_Oil = Power("Oil", TowerType.Oil);
+			td.towerPrefab_Oil = Power("Oil", TowerType.Oil, 750);
 			td.towerPrefab_Oil.AddComponent<OilTower>();
 
 			GameObject build = P("BuildMenu");
@@ -305,9 +314,10 @@ namespace Host
 				if (Array.IndexOf(new[] { 1, 2, 4, 6, 8, 9 }, i) >= 0)
 					Button("OkButton", step, 0, -0.5f, gm.newbieTutorial, "OnTap_Newbie" + i);
 			}
-			gm.doorbusterTutorial = Dialog("DoorbusterTutorial");
-			gm.doorbusterTutorial.AddComponent<DoorbusterTutorialDialog>();
-			Button("OkButton", gm.doorbusterTutorial, 0, -0.5f, gm.doorbusterTutorial, "OnOk");
+			Tutorial_TapGameTile tap = Add<Tutorial_TapGameTile>("TapTile", newbie.Newbie10, -0.375f, 0.125f);	// over tile (4, 4)
+			tap.tileX = tap.tileY = 4;
+			Hit(tap.gameObject, tap.gameObject, "OnTap", 0.125f);
+			gm.doorbusterTutorial = Note("DoorbusterTutorial");
 			gm.potOGoldTutorial = Note("PotOGoldTutorial");
 			gm.piggyBankTutorial = Note("PiggyBankTutorial");
 			gm.batteryTutorial = Note("BatteryTutorial");
@@ -506,9 +516,9 @@ namespace Host
 		}
 
 		// A power tower: activated instead of upgraded, then recharges.
-		static GameObject Power(string name, TowerType type)
+		static GameObject Power(string name, TowerType type, int cost)
 		{
-			GameObject go = Upgrades(name, type, 0, 1, null);
+			GameObject go = Upgrades(name, type, cost, 1, null);
 			TowerBrain tb = go.GetComponent<TowerBrain>();
 			tb.activateInsteadOfUpgrade = true;
 			tb.rechargeSpeedPerSecond = 0.05f;
@@ -538,12 +548,28 @@ namespace Host
 			return go;
 		}
 
+		// A tutorial note: pauses the game while shown, OK resumes it.
 		static GameObject Note(string name)
 		{
 			GameObject go = Dialog(name);
-			go.AddComponent<GenericDialog>();
-			Button("OkButton", go, 0, -0.5f, go, "Hide");
+			go.AddComponent<DoorbusterTutorialDialog>();
+			Button("OkButton", go, 0, -0.5f, go, "OnOk");
 			return go;
+		}
+
+		// Board pieces whose showing the host prints, once a frame (the oil shows on every tile at once).
+		static readonly string[] pieces = { "Oil", "BatteryPowered", "SuperTimerBar", "Ready" };
+		static string lastPiece;
+		static float lastPieceTime;
+
+		static void PrintPiece(GameObject go, bool active)
+		{
+			string line = (active ? "show: " : "hide: ") + go.name;
+			if (Array.IndexOf(pieces, go.name) < 0 || line == lastPiece && Time.realtimeSinceStartup == lastPieceTime)
+				return;
+			lastPiece = line;
+			lastPieceTime = Time.realtimeSinceStartup;
+			Engine.Print(line);
 		}
 	}
 }

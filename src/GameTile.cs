@@ -16,6 +16,7 @@ public class GameTile : MonoBehaviour
     public tk2dSprite pathSprite;
 
     public tk2dSprite myBatteryPoweredSprite;
+    public GameObject myOilSprite;
 
     public GameObject myRoadTile;
     public GameObject myFancyBed;
@@ -67,6 +68,17 @@ public class GameTile : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+    }
+
+    // the oil power tower's slick, shown on every tile while it is active
+    void ShowOilSprite()
+    {
+        myOilSprite.SetActiveRecursively(true);
+    }
+
+    void HideOilSprite()
+    {
+        myOilSprite.SetActiveRecursively(false);
     }
 
     public bool IsImpassable()

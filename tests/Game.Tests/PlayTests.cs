@@ -16,7 +16,8 @@ namespace Game.Tests
 		{
 			Assert.NotNull(GlobalData.levelDefs);	// loads the levels, which clears the tutorial flags
 			GlobalData.SetLevelPack(0);
-			GlobalData._alreadySeenDoorbusterTutorial = true;
+			GlobalData._alreadySeenDoorbusterTutorial = GlobalData._alreadySeenPotOGoldTutorial = GlobalData._alreadySeenPiggyBankTutorial = GlobalData._alreadySeenBatteryTutorial = true;
+			GlobalData._alreadySeenUFOTutorial = GlobalData._alreadySeenWhirlwindTutorial = GlobalData._alreadySeenOilTutorial = GlobalData._alreadySeenSpiderTutorial = true;
 			GlobalData._resumeGIP = false;
 			GlobalData._currentLevelType = type;
 			GlobalData._currentLevelIndex = index;

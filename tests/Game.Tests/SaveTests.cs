@@ -71,7 +71,7 @@ namespace Game.Tests
 			gm.activeCreeps[0].stunTimeRemaining = 0.5f;
 			string saved = QuitAndResume("tap " + Tile(6, 4));
 			// a score, the present's sparks, a later wave, the hurt doodad targeted, a shot at a creep, a scorch, the upgrade
-			Assert.Matches(@"^2 normal [1-9]\d* \d+ 25 [2-9] (.|\n)*doodad 54 eS1 (?!200 )[.\d]+ target\nprojectile Blaster 2 .* -> \d(.|\n)*Scorch S (.|\n)*tower 65 Blaster 2 ", saved);
+			Assert.Matches(@"^2 normal [1-9]\d* \d+ 50 [2-9] (.|\n)*doodad 54 eS1 (?!200 )[.\d]+ target\nprojectile Blaster 2 .* -> \d(.|\n)*Scorch S (.|\n)*tower 65 Blaster 2 ", saved);
 			Assert.True(gm.activeCreeps.Any(c => c.slowAmount > 0) && gm.activeCreeps.Any(c => c.stunTimeRemaining == 0.5f));
 		}
 

@@ -22,7 +22,8 @@ namespace Game.Tests
 		{
 			Play();
 			Do("tap " + Tile(5, 4), "wait 0.3");
-			Assert.Equal(new[] { TowerType.Glue, TowerType.Blaster, TowerType.Boomerang, TowerType.Shuriken, TowerType.Flashlight },
+			Assert.Equal(new[] { TowerType.Glue, TowerType.Blaster, TowerType.Boomerang, TowerType.Shuriken, TowerType.Flashlight, TowerType.PiggyBank,
+				TowerType.Battery, TowerType.UFO, TowerType.Spider, TowerType.Whirlwind, TowerType.Oil },
 				All<BuildMenuButton>().Select(b => b.towerType).OrderBy(t => t));
 			Assert.True(Saw("text BuildButton(Clone)/Price: 180") && Saw("text BuildButton(Clone)/Price: 600"));
 			Do("tap " + Tile(5, 4) + "/BuildMenu(Clone)/BuildButton(Clone)#2", "wait 0.3");
@@ -93,7 +94,7 @@ namespace Game.Tests
 		[Fact]
 		public void EachTowerHitsTheCreepsInItsRange()
 		{
-			for (int n = 1; n <= 7; n++)	// ... Flashlight, then PotOGold's pulse and JackOBlaster's blast
+			foreach (int n in new[] { 1, 2, 3, 4, 5, 8, 9 })	// ... Flashlight, then (after PiggyBank, Battery) PotOGold's pulse and JackOBlaster's blast
 			{
 				Play();
 				gm.def.creepDiffStartLevel = 1;
@@ -154,12 +155,12 @@ namespace Game.Tests
 			RunUntil(() => present.health < present.maxHP, 5);
 			Assert.True(present.GetComponentInChildren<HealthBar>().barSprite.scale.x < 1);
 			RunUntil(() => !gm.GetGameTile(7, 4).myObstacle, 20);
-			Assert.Equal(25, gm.numSparks);
-			Assert.True(Saw("text _Pools/SparkFloaters/SparkFloater(Clone)/Text: +25"));
+			Assert.Equal(50, gm.numSparks);
+			Assert.True(Saw("text _Pools/SparkFloaters/SparkFloater(Clone)/Text: +50"));
 			Assert.Single(GameObject.FindGameObjectsWithTag("Scorch S"));
 			Do("tap " + Tile(6, 4));
 			RunUntil(() => !gm.GetGameTile(6, 4).myObstacle, 20);
-			Assert.True(gm.numTerrainDestroyed == 2 && gm.numSparksCollected == 25 && gm.AllDoodadsAreDestroyed());
+			Assert.True(gm.numTerrainDestroyed == 2 && gm.numSparksCollected == 50 && gm.AllDoodadsAreDestroyed());
 			gm.AddRemoveDoodad(3, 3, DoodadType.eL1);
 			gm.AddRemoveDoodad(5, 4, DoodadType.ePresent_Boomerang);
 			gm.GetGameTile(4, 4).myObstacle.GetComponent<Obstacle>().KillMeNow();
