@@ -475,7 +475,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		
 		GameObject bedObj = previewObjectPoolManager.PoolGet(previewTilePrefabs[tilesetValue]);
 		tk2dSprite sbedObj = bedObj.GetComponent<tk2dSprite>();
-		// For an eING approach the bed moves one tile left and is mirrored in x, so it faces the
+		// For an eLeft approach the bed moves one tile left and is mirrored in x, so it faces the
 		// incoming path.
 		if (directionOnScreen == GameTile.Direction.eLeft) {
 			--xBedLoc;
