@@ -41,9 +41,11 @@ namespace Host
 			Drag(target, 0, 0);
 		}
 
-		/// <summary>A touch that starts on the object and moves by (dx, dy) pixels before it lifts.</summary>
+		/// <summary>A touch that starts on the object and moves by (dx, dy) pixels before it lifts; none if it was not found.</summary>
 		public static void Drag(GameObject target, float dx, float dy)
 		{
+			if (!target)
+				return;
 			Vector3 at = Camera.main.WorldToScreenPoint(target.transform.position);
 			Touch(at, TouchPhase.Began);
 			const int steps = 5;

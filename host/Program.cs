@@ -34,7 +34,7 @@ namespace Host
 			switch (words[0])
 			{
 				case "tap":
-					Tap(Player.Find(words[1]));
+					Player.Tap(Player.Find(words[1]));
 					break;
 				case "drag":
 					Player.Drag(Player.Find(words[1]), Number(words[2]), Number(words[3]));
@@ -67,12 +67,6 @@ namespace Host
 					break;
 			}
 			return true;
-		}
-
-		static void Tap(GameObject target)
-		{
-			if (target)
-				Player.Tap(target);
 		}
 
 		static float Number(string word)

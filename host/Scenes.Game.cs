@@ -57,11 +57,8 @@ namespace Host
 			gm.coinfloaterPool = pool[2];
 			gm.sparkfloaterPool = pool[3];
 			gm.fullfloaterPool = pool[4];
-			gm.sparkFloaterPrefab = pool[3].gameObjectPrefab;
-			gm.fullFloaterPrefab = pool[4].gameObjectPrefab;
 			gm.splatPoolManager = Add<GameObjectPoolManager>("Splats", pools);
 			gm.projectilePoolManager = Add<GameObjectPoolManager>("Projectiles", pools);
-			gm.creepPoolManager = Add<GameObjectPoolManager>("CreepPool", pools);
 			gm.spawnCreepSound = Clip("creep_spawn");
 			gm.poofOutSound = Clip("poof");
 
@@ -364,7 +361,6 @@ namespace Host
 		{
 			tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip();
 			clip.name = name;
-			clip.frameCount = 6;
 			return clip;
 		}
 

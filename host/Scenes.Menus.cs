@@ -15,7 +15,6 @@ namespace Host
 			sound.menuMusicObj = Music("MenuMusic", sound.gameObject);
 			SplashScreen_MainMenuLoader splash = Add<SplashScreen_MainMenuLoader>("SplashScreen");
 			splash.progressBar = Add<tk2dUIProgressBar>("ProgressBar", splash.gameObject);
-			Add<Camera>("SplashCamera", splash.gameObject, 0, 0, -10).orthographicSize = 1;
 		}
 
 		static GameObject Music(string name, GameObject parent)

@@ -2642,11 +2642,11 @@ public class GameManager : MonoBehaviour
 	
 	void OnApplicationPause(bool isPaused)
 	{
-		// When the app is sent to the background, the game is saved and marked in progress. The
-		// pause menu opens unless the game-over summary is showing.
+		// When the app is sent to the background, the game is saved and marked in progress unless
+		// it is over. The pause menu opens unless the game-over summary is showing.
 		if (isPaused) {
 			SaveGameInProgress();
-			Creeps1FileIO.SetIsGameInProgress(!gameOver);	// a finished game leaves nothing to resume
+			Creeps1FileIO.SetIsGameInProgress(!gameOver);
 			SavePendingGameStats();
 			restartConfirmationDialog.SetActive(false);
 			if (!gameOverSummaryDialog.activeSelf) {

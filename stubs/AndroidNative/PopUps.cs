@@ -5,16 +5,10 @@ public enum AndroidDialogResult { YES, NO, RATED, REMIND, DECLINED, CLOSED }
 
 public abstract class AndroidPopUpBase : EventDispatcher
 {
-	public string title, message;
-	public string[] buttons;
-
 	protected static T Show<T>(string title, string message, params string[] buttons) where T : AndroidPopUpBase, new()
 	{
 		T popUp = new GameObject(typeof(T).Name).AddComponent<T>();
 		DontDestroyOnLoad(popUp.gameObject);		// a native dialog outlives scene loads
-		popUp.title = title;
-		popUp.message = message;
-		popUp.buttons = buttons;
 		string line = "native dialog " + typeof(T).Name + ": " + title + ": " + message;
 		for (int i = 0; i < buttons.Length; i++)
 			line += " [" + i + ": " + buttons[i] + "]";

@@ -7,20 +7,11 @@ namespace Facebook
 	public delegate void InitDelegate();
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate(FBResult result);
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { POST }
 }
 
-public class FBResult
-{
-	public string Text { get; private set; }
-	public string Error { get; private set; }
-
-	public FBResult(string text, string error = null)
-	{
-		Text = text;
-		Error = error;
-	}
-}
+// The game only logs a result, so it carries nothing.
+public class FBResult { }
 
 public static class FB
 {
@@ -37,7 +28,7 @@ public static class FB
 	{
 		Engine.Print("facebook: login (" + scope + ")");
 		IsLoggedIn = true;
-		if (callback != null) callback(new FBResult("{\"is_logged_in\":true,\"user_id\":\"1\",\"access_token\":\"token\"}"));
+		if (callback != null) callback(new FBResult());
 	}
 
 	public static void Logout()
@@ -49,8 +40,6 @@ public static class FB
 	public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
 		Engine.Print("facebook: " + method + " " + query);
-		if (callback == null) return;
-		if (IsLoggedIn) callback(new FBResult("{\"id\":\"1\"}"));
-		else callback(new FBResult("", "400 Bad Request: An active access token must be used"));
+		if (callback != null) callback(new FBResult());
 	}
 }

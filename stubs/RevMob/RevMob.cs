@@ -2,16 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface IRevMobListener
-{
-	void AdDidReceive(string revMobAdType);
-	void AdDidFail(string revMobAdType);
-	void AdDisplayed(string revMobAdType);
-	void UserClickedInTheAd(string revMobAdType);
-	void UserClosedTheAd(string revMobAdType);
-	void InstallDidReceive(string message);
-	void InstallDidFail(string message);
-}
+// The SDK calls the listener's methods by message name (see Send), never through the interface.
+public interface IRevMobListener { }
 
 public class RevMob
 {

@@ -11,9 +11,7 @@ public class tk2dTextMesh : MonoBehaviour
 	// Prints the text when it differs from the one last shown; an inactive text waits until it is shown.
 	public void Commit()
 	{
-		for (Transform t = transform; t != null; t = t.parent)
-			if (!t.gameObject.activeSelf) return;
-		if (text == shown) return;
+		if (!gameObject.activeInHierarchy || text == shown) return;
 		shown = text;
 		string path = name;
 		for (Transform t = transform.parent; t != null; t = t.parent)

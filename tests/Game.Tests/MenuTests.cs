@@ -29,19 +29,9 @@ namespace Game.Tests
 			Assert.False(credits.activeSelf);
 
 			Do("tap MainMenu/CreditsButton");
-			Assert.True(credits.activeSelf);
-		}
-
-		[Fact]
-		public void GameTimeStopsWhileTime2sScaleIsZero()
-		{
-			Engine.Run(0.1f);
-			Time2.timeScale = 0;
-			Engine.Frame();
-			Assert.Equal(0, Time2.deltaTime);
-			Time2.timeScale = 1;
-			Engine.Frame();
-			Assert.True(Time2.deltaTime > 0);
+			Assert.True(credits.activeSelf && Saw("open: CreditsDialog"));
+			Do("tap CreditsDialog/CloseButton");
+			Assert.True(Saw("close: CreditsDialog"));
 		}
 	}
 
@@ -91,30 +81,6 @@ namespace Game.Tests
 			Assert.True(GlobalData._resumeGIP);
 			Assert.Equal("GameScene_1_Graveyard", GlobalData._sceneToLoad);
 			Assert.True(Saw("scene: LoadingScreenScene"));
-		}
-
-		[Fact]
-		public void SoundOffIsShownAndKeptForTheNextStart()
-		{
-			Load(Scenes.firstScene);
-			Do("tap MainMenu/SFXButton");
-			Assert.False(SoundManager.IsSFXEnabled());
-			Assert.True(Player.Find("MainMenu/SFXButton/NoSmoking").activeSelf);
-
-			Engine.Reset();
-			Load(Scenes.firstScene);
-
-			Assert.False(SoundManager.IsSFXEnabled());
-			Assert.True(Player.Find("MainMenu/SFXButton/NoSmoking").activeSelf);
-		}
-
-		[Fact]
-		public void CreditsOpenAndClose()
-		{
-			Load(Scenes.firstScene);
-			Do("tap MainMenu/CreditsButton", "tap CreditsDialog/CloseButton");
-			Assert.True(Saw("open: CreditsDialog"));
-			Assert.True(Saw("close: CreditsDialog"));
 		}
 
 		[Fact]

@@ -154,7 +154,7 @@ namespace Game.Tests
 			Assert.True(riders.Length == 2 && riders[0].transform.parent.GetComponent<CreepHook>());
 			RunUntil(() => !gm.powerTowerIsActive, 7);
 			Assert.All(riders, c => Assert.True(!c.isRidingTornado && c.transform.parent == gm.creepsGroup.transform));
-			Assert.True(riders.Any(c => c.stunTimeRemaining > 0.9f));	// stunned 0.01 s, then 1.01 s...
+			Assert.Contains(riders, c => c.stunTimeRemaining > 0.9f);	// stunned 0.01 s, then 1.01 s...
 		}
 
 		[Fact]

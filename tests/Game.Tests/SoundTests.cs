@@ -79,6 +79,7 @@ namespace Game.Tests
 			output.Clear();
 			Load(Scenes.firstScene);
 			Assert.False(SoundManager.IsSFXEnabled());
+			Assert.True(Player.Find("MainMenu/SFXButton/NoSmoking").activeSelf);
 			Assert.Null(SoundManager.PlayOneShot(Scenes.Clip("boom")));
 			Do("tap MainMenu/HelpButton");
 			Assert.True(Saw("scene: HelpMenuScene"));
