@@ -8,13 +8,22 @@ namespace Host
 		/// <summary>The first scene: the splash with its progress bar, and the sound manager with its music.</summary>
 		static void BuildSplash()
 		{
-			SoundManager sound = Add<SoundManager>("_SoundManager");
-			sound.minTimeBetweenLikeSounds = 0.1f;
-			sound.gameMusicObj = Music("GameMusic", sound.gameObject);
-			sound.gameMusicObj.AddComponent<AudioHighPassFilter>().enabled = false;
-			sound.menuMusicObj = Music("MenuMusic", sound.gameObject);
+			BuildSoundManager();
 			SplashScreen_MainMenuLoader splash = Add<SplashScreen_MainMenuLoader>("SplashScreen");
 			splash.progressBar = Add<tk2dUIProgressBar>("ProgressBar", splash.gameObject);
+		}
+
+		/// <summary>The sound manager with its music objects, as the first scene holds it; it outlives every scene load.</summary>
+		public static void BuildSoundManager()
+		{
+			GameObject go = Obj("_SoundManager");
+			go.SetActive(false);	// wakes with its music set, in a scene or out of one
+			SoundManager sound = go.AddComponent<SoundManager>();
+			sound.minTimeBetweenLikeSounds = 0.1f;
+			sound.gameMusicObj = Music("GameMusic", go);
+			sound.gameMusicObj.AddComponent<AudioHighPassFilter>().enabled = false;
+			sound.menuMusicObj = Music("MenuMusic", go);
+			go.SetActive(true);
 		}
 
 		static GameObject Music(string name, GameObject parent)

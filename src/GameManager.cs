@@ -1466,6 +1466,8 @@ public class GameManager : MonoBehaviour
     void Start()
     {
 	    badgeFlags = 0;
+		SoundManager.StopMenuMusic();
+		SoundManager.StartGameMusic();
 		int rnd = UnityEngine.Random.Range(0,10);
 		// Range(0,10) gives 0 to 9, so the values 0 and 1 give the 20% news chance.
 		if (rnd <= 1) {	// 20% chance to show news:

@@ -98,6 +98,8 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 
 	// Use this for initialization
 	void Start() {
+		SoundManager.StopGameMusic();
+		SoundManager.StartMenuMusic();
 		currentUpSpeed = 0;
 		levelSelectPreviewScrollSpeed = 0;
 	}

@@ -42,6 +42,8 @@ public class MotherBrain_MainMenu : MonoBehaviour
 		GooglePlayConnection.CheckState();
 		
 		UpdateSFXButton();
+		SoundManager.StopGameMusic();
+		SoundManager.StartMenuMusic();
 		// Resets level-select state so it opens from its default position.
 		GlobalData._resumeLevelSelect = false;
 		GlobalData._levelSelectPreviewAnchorOffset = 0;
@@ -63,6 +65,7 @@ public class MotherBrain_MainMenu : MonoBehaviour
 	
 	private void OpenLevelPackStore()
 	{
+		OnStartButton();
 	}
 	
 	private void OpenHelpMenu()

@@ -31,6 +31,8 @@ namespace Game.Tests
 		/// <summary>Builds a scene as LoadLevel would and lets its input wake up.</summary>
 		protected void Load(string scene)
 		{
+			if (scene != Scenes.firstScene && !GameObject.Find("_SoundManager"))
+				Scenes.BuildSoundManager();	// the first scene's, which this test skips
 			Engine.LoadScene(scene);
 			Engine.Run(1.5f);
 		}

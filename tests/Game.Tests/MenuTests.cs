@@ -44,21 +44,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StartGoesToTheLevelSelectWhenNoGameIsSaved()
+		public void StartAndTheStoreGoToTheLevelSelectWhenNoGameIsSaved()
 		{
 			Load(Scenes.firstScene);
 			Assert.False(Player.Find("MainMenu/ResumeButton").activeSelf);
 
-			Do("tap MainMenu/StartButton");
+			Do("tap MainMenu/StoreButton");
+			Assert.True(Saw("scene: LevelSelectScene"));
 
+			output.Clear();
+			Load("MainMenuScene");
+			Do("tap MainMenu/StartButton");
 			Assert.True(Saw("scene: LevelSelectScene"));
 		}
 
 		[Fact]
-		public void StartAsksFirstWhenAGameIsSaved()
+		public void StartAndTheStoreAskFirstWhenAGameIsSaved()
 		{
 			SaveGameOnLevel(0);
 			Load(Scenes.firstScene);
+
+			Do("tap MainMenu/StoreButton");
+			Assert.True(Saw("open: AreYouSureDialog"));
+			Do("tap AreYouSureDialog/NoButton");
+			output.Clear();
 
 			Do("tap MainMenu/StartButton");
 			Assert.True(Saw("open: AreYouSureDialog"));

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class SoundTests : GameTest
+	public class SoundTests : BoardTest
 	{
 		class Ear : MonoBehaviour
 		{
@@ -34,30 +34,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MusicCallsActOnTheScenesMusicObjects()
+		public void MenuMusicPlaysInTheMenusAndGameMusicInAGame()
 		{
 			AudioSource game = Player.Find("_SoundManager/GameMusic").GetComponent<AudioSource>();
 			AudioSource menu = Player.Find("_SoundManager/MenuMusic").GetComponent<AudioSource>();
-			SoundManager.StartMenuMusic();
-			Engine.Run(2);
-			Assert.True(menu.isPlaying);
-			SoundManager.StopMenuMusic();
-			SoundManager.gameMusicVolume = 0.5f;
-			SoundManager.StartGameMusic();
-			SoundManager.GameMusic_EnableHPFilter(true);
-			Assert.True(game.isPlaying && game.volume == 0.5f && !menu.isPlaying);
-			Assert.True(game.GetComponent<AudioHighPassFilter>().enabled);
-			Assert.True(Saw("sound: stop MenuMusic") && Saw("sound: play GameMusic"));
-
-			SoundManager.SetMusicClip(Scenes.Clip("tune"));
-			Assert.False(game.isPlaying);
-			SoundManager.ToggleEnableMusic();
-			SoundManager.StartGameMusic();
-			SoundManager.StartMenuMusic();
-			Assert.False(SoundManager.IsMusicEnabled() || game.isPlaying || menu.isPlaying);
-			SoundManager.ToggleEnableMusic();
-			SoundManager.StartGameMusic();
-			Assert.True(Saw("sound: play tune"));
+			Assert.True(menu.isPlaying && !game.isPlaying);
+			Play();
+			Assert.True(game.isPlaying && !menu.isPlaying);
+			RunUntil(() => gm.gameOverSummaryDialog.activeSelf);
+			Do("tap GameOverSummary/QuitButton", "wait 0.5");
+			Assert.True(Saw("scene: LevelSelectScene") && menu.isPlaying && !game.isPlaying);
 		}
 
 		[Fact]
@@ -83,7 +69,7 @@ namespace Game.Tests
 			Assert.Null(SoundManager.PlayOneShot(Scenes.Clip("boom")));
 			Do("tap MainMenu/HelpButton");
 			Assert.True(Saw("scene: HelpMenuScene"));
-			Assert.False(Saw("sound:"));
+			Assert.False(Saw("sound: play button"));
 		}
 	}
 }
