@@ -200,6 +200,7 @@ namespace Host
 			bm.myTopRowDarkener = Add<tk2dSprite>("TopRowDarkener", build);
 			bm.myBottomRowDarkener = Add<tk2dSprite>("BottomRowDarkener", build);
 			gm.buildMenuPrefab = build;
+			Backdrop(build);
 			GameObject bb = P("BuildButton");
 			BuildMenuButton bmb = bb.AddComponent<BuildMenuButton>();
 			bmb.mySprite = Sprite("Icon", bb, 0, 0, "biGlue", "biBlaster", "biBoomerang", "biShuriken", "biFlashlight", "biPiggyBank", "biBattery",
@@ -216,6 +217,7 @@ namespace Host
 			sm.buttonWH = 0.2f;
 			sm.rowVertOffset = 0.3f;
 			sm.appearSeconds = sm.disappearSeconds = 0.2f;
+			Backdrop(gm.sellUpgradeMenuPrefab);
 			GameObject sb = P("SellUpgradeButton");
 			SellUpgradeMenuButton smb = sb.AddComponent<SellUpgradeMenuButton>();
 			smb.mySprite = Sprite("Icon", sb, 0, 0, "biSell", "biUpgrade", "biActivate", "biMax", "biSmashPig");
@@ -345,6 +347,13 @@ namespace Host
 			b.targetObject = target;
 			b.releaseMessageName = message;
 			b.targetScale = 1;
+		}
+
+		// A menu's backdrop: a button over the whole board, behind the menu's own buttons and the HUD's
+		// and in front of the tiles, so that a tap beside the menu closes it and does nothing else.
+		static void Backdrop(GameObject menu)
+		{
+			Hit(Obj("Backdrop", menu, 0, 0, 0.25f), menu, "Hide", 3);
 		}
 
 		// A one-shot sprite that grows, fades and goes (back to its pool).

@@ -82,9 +82,10 @@ public class Obstacle : MonoBehaviour
 			return;
 		}
 		
-		if (proj.isBlast)
+		if (proj.isBlast || (proj.doesNotTrackTarget && proj.canNotBeBlocked))
 		{
-			// a blast goes on, hitting each doodad and the door once
+			// a blast, or a straight shot that can't be blocked, goes on, hitting each doodad and
+			// the door once
 			if (isTheDoor ? proj.alreadyHitTheDoor : proj.doodadsAlreadyHit.Contains(myGameTileID))
 			{
 				return;
@@ -100,11 +101,7 @@ public class Obstacle : MonoBehaviour
 		}
 		else
 		{
-			// straight shots fly on through creeps but are stopped here, unless they can't be
-			if (proj.doesNotTrackTarget && proj.canNotBeBlocked)
-			{
-				return;
-			}
+			// other shots fly on through creeps but are stopped here
 			proj.isDead = true;
 			if (proj.myPool != null)
 			{

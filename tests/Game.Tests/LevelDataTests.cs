@@ -27,6 +27,9 @@ namespace Game.Tests
 				Assert.False(string.IsNullOrEmpty(def.name));
 				Assert.Equal(type, def.levelType);
 				Assert.Equal(25, def.numRoadTiles);
+				// the newest layout: every tower past the first classic level, health for wave-1 creeps and for doodads
+				Assert.True(levelID == 0 || def.enableCrossbow && def.enablePotOGold && def.enableJackOBlaster && def.enablePunchingGlove);
+				Assert.True(def.creepDiffStartLevel == 1 && def.doodadHealthArray[6, 4] > 0);
 			}
 		}
 	}

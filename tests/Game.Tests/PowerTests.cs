@@ -86,7 +86,7 @@ namespace Game.Tests
 		public void TheSpiderActivatedFromItsMenuMovesByTiltAndSlowsCreepsToTheMostForItsTime()
 		{
 			Play();
-			Build(8, 5, 9);
+			Build(8, 5, 13);
 			RunUntil(() => gm.activeCreeps.Count > 0);
 			Activate(8, 5);
 			Assert.True(Saw("hide: Ready") && Saw("show: SuperTimerBar"));
@@ -130,19 +130,22 @@ namespace Game.Tests
 		public void TheUFOWearsDownTheCreepsUnderIt()
 		{
 			Play();
-			Build(8, 5, 8);
+			Build(8, 5, 12);
 			RunUntil(() => gm.activeCreeps.Count > 0);
 			Activate(8, 5);
 			Do("tilt 0.5 0", "wait 0.25", "tilt 0 0");
-			RunUntil(() => gm.numCreepsKilled > 0, 7);
-			Assert.True(gm.powerTowerIsActive && gm.numCreepsKilled > 0);
+			RunUntil(() => Creeps().Any(c => c.HP < c.maxHP), 7);
+			Creep worn = Creeps().First(c => c.HP < c.maxHP);
+			float hp = worn.HP;
+			Do("wait 0.5");	// 1% of what is left, 60 times a second
+			Assert.True(gm.powerTowerIsActive && worn.HP < hp * 0.9f && worn.myHealthBar.barSprite.scale.x < 0.9f);
 		}
 
 		[Fact]
 		public void TheTornadoRunsTheRoadByTiltCarriesTheCreepsItMeetsAndDropsThemStunned()
 		{
 			Play();
-			Build(8, 5, 10);
+			Build(8, 5, 14);
 			RunUntil(() => gm.activeCreeps.Any(c => c.parentTile_j == 2));
 			Activate(8, 5);
 			Tornado tornado = gm.mySpider.GetComponent<Tornado>();
@@ -161,7 +164,7 @@ namespace Game.Tests
 		public void OilShowsOnTheTilesAndTiltPushesTheCreepsFasterOrSlower()
 		{
 			Play();
-			Build(8, 5, 11);
+			Build(8, 5, 15);
 			Activate(8, 5);
 			Assert.True(Saw("show: Oil") && gm.GetGameTile(0, 0).myOilSprite.activeSelf);
 			RunUntil(() => gm.activeCreeps.Count > 0);
@@ -186,12 +189,15 @@ namespace Game.Tests
 			Assert.True(gm.GetGameTile(3, 3).myTower.towerType == TowerType.Blaster && Time2.timeScale == 1);
 			Do("wait 4.1");
 			Assert.True(Saw("open: Newbie4") && Time2.timeScale == 0);
-			Do("tap NewbieTutorial/Newbie4/OkButton", "wait 4.1", "tap NewbieTutorial/Newbie6/OkButton", "wait 5.1");
+			GameObject rock = gm.GetGameTile(4, 4).myObstacle;
+			Do("tap NewbieTutorial/Newbie4/OkButton");
+			Assert.Same(rock, gm.currentDoodadTarget);
+			Do("wait 4.1", "tap NewbieTutorial/Newbie6/OkButton", "wait 5.1");
+			Assert.True(rock && gm.currentDoodadTarget == null);
 			Do("tap NewbieTutorial/Newbie8/OkButton", "wait 0.3", "tap NewbieTutorial/Newbie9/OkButton", "wait 0.3");
 			Assert.True(gm.GetGameTile(3, 3).myTower.towerLevel == 2 && Time2.timeScale == 1);
-			gm.GetGameTile(4, 4).BuildPrePlacedTower(TowerType.Glue);
 			Do("tap NewbieTutorial/Newbie10/TapTile");
-			Assert.NotNull(gm.GetGameTile(4, 4).mySellUpgradeMenu);
+			Assert.True(gm.currentDoodadTarget == rock && !Object.FindObjectOfType<BuildMenu>() && !Object.FindObjectOfType<SellUpgradeMenu>());
 			Do("wait 6");
 			Assert.True(Saw("close: Newbie10"));
 		}

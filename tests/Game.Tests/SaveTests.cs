@@ -66,7 +66,7 @@ namespace Game.Tests
 			Do("tap " + Tile(6, 4));
 			RunUntil(() => doodad.health < doodad.maxHP);
 			Do("tap " + Tile(6, 4));
-			RunUntil(() => gm.activeCreeps.Count >= 2 && gm.activeCreeps.Any(c => c.slowAmount > 0)
+			RunUntil(() => gm.currentWave >= 2 && gm.activeCreeps.Count >= 2 && gm.activeCreeps.Any(c => c.slowAmount > 0)
 				&& Tagged<Projectile>("Projectile").Any(p => !p.canAcquireNewTargets && p.targetObj && p.targetObj.GetComponent<Creep>()));
 			gm.activeCreeps[0].stunTimeRemaining = 0.5f;
 			string saved = QuitAndResume("tap " + Tile(6, 4));

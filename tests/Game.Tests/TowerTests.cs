@@ -22,9 +22,7 @@ namespace Game.Tests
 		{
 			Play();
 			Do("tap " + Tile(5, 4), "wait 0.3");
-			Assert.Equal(new[] { TowerType.Glue, TowerType.Blaster, TowerType.Boomerang, TowerType.Shuriken, TowerType.Flashlight, TowerType.PiggyBank,
-				TowerType.Battery, TowerType.UFO, TowerType.Spider, TowerType.Whirlwind, TowerType.Oil },
-				All<BuildMenuButton>().Select(b => b.towerType).OrderBy(t => t));
+			Assert.Equal(Enumerable.Range(0, (int)TowerType.None).Cast<TowerType>(), All<BuildMenuButton>().Select(b => b.towerType).OrderBy(t => t));
 			Assert.True(Saw("text BuildButton(Clone)/Price: 180") && Saw("text BuildButton(Clone)/Price: 600"));
 			Do("tap " + Tile(5, 4) + "/BuildMenu(Clone)/BuildButton(Clone)#2", "wait 0.3");
 			Assert.Equal(TowerType.Blaster, gm.GetGameTile(5, 4).myTower.towerType);
@@ -43,14 +41,44 @@ namespace Game.Tests
 			Do("tap " + Tile(5, 4) + "/BuildMenu(Clone)/BuildButton(Clone)#2", "wait 0.3");
 			Assert.Null(gm.GetGameTile(5, 4).myTowerObj);
 			Assert.Equal(150, gm.numCoins);
-			gm.def.enablePiggyBank = true;
 			gm.AddToCoins(1000);
+			Do("tap " + Tile(3, 4), "wait 0.3");	// beside the menu, which closes
 			Build(3, 4, 6);
 			Assert.Equal(TowerType.PiggyBank, gm.GetGameTile(3, 4).myTower.towerType);
 			Do("tap " + Tile(4, 3), "wait 0.3");
 			Assert.DoesNotContain(TowerType.PiggyBank, All<BuildMenuButton>().Select(b => b.towerType));
-			Do("tap " + Tile(2, 6));
+			Do("tap " + Tile(2, 6), "wait 0.3", "tap " + Tile(2, 6));
 			Assert.NotNull(gm.GetGameTile(2, 6).myNoSmokingSign);
+		}
+
+		[Fact]
+		public void ATapBesideAnOpenMenuClosesItAndDoesNothingElse()
+		{
+			Play();
+			Build(5, 4, 2);
+			Build(8, 4, 2);
+			Do("tap " + Tile(5, 4), "wait 0.3", "tap " + Tile(8, 4), "wait 0.3");
+			Assert.False(gm.GetGameTile(5, 4).mySellUpgradeMenu || gm.GetGameTile(8, 4).mySellUpgradeMenu);
+			Do("tap " + Tile(8, 4), "wait 0.3");
+			Assert.True(gm.GetGameTile(8, 4).mySellUpgradeMenu);
+
+			Do("tap " + Tile(3, 4), "wait 0.3", "tap " + Tile(3, 4), "wait 0.3", "tap HUD/Right/SpeedX1Button");
+			Assert.True(gm.GetGameTile(3, 4).myBuildMenu && Time2.timeScale == 2);
+			Do("tap " + Tile(8, 4), "wait 0.3");
+			Assert.False(gm.GetGameTile(3, 4).myBuildMenu || gm.GetGameTile(8, 4).mySellUpgradeMenu || gm.GetGameTile(3, 4).myTowerObj);
+			Do("tap " + Tile(4, 5), "wait 0.3");
+			Assert.True(gm.GetGameTile(4, 5).myBuildMenu);
+		}
+
+		[Fact]
+		public void ACrossbowBoltBreaksATargetedDoodadAndFliesOn()
+		{
+			Play();
+			Do("tap " + Tile(6, 4));
+			Build(3, 4, 8);
+			Obstacle present = gm.GetGameTile(7, 4).myObstacle.GetComponent<Obstacle>();
+			RunUntil(() => !gm.GetGameTile(6, 4).myObstacle, 30);
+			Assert.True(!gm.GetGameTile(6, 4).myObstacle && present.health < present.maxHP);
 		}
 
 		[Fact]
@@ -73,7 +101,6 @@ namespace Game.Tests
 		public void SoldPiggyBanksAndBatteriesRefundWhatTheyHold()
 		{
 			Play();
-			gm.def.enablePiggyBank = true;
 			Build(5, 4, 6);
 			PiggyBank pig = gm.GetGameTile(5, 4).myTowerObj.GetComponent<PiggyBank>();
 			Assert.Equal(315, pig.currentCoins);
@@ -83,7 +110,6 @@ namespace Game.Tests
 			Assert.Equal(1000 - 350 + 347, gm.numCoins);
 			Assert.Equal(DoodadType.eSmashedPiggyBank, gm.GetGameTile(5, 4).myObstacle.GetComponent<Obstacle>().doodadType);
 			Assert.Equal(1, gm.numTowersBuilt[(int)TowerType.PiggyBank]);
-			gm.def.enableBattery = true;
 			gm.AddToSparks(50);
 			Build(3, 4, 6);
 			Assert.True(gm.GetGameTile(3, 4).myTowerObj.GetComponent<Battery>() && gm.numSparks == 0);
@@ -94,11 +120,9 @@ namespace Game.Tests
 		[Fact]
 		public void EachTowerHitsTheCreepsInItsRange()
 		{
-			foreach (int n in new[] { 1, 2, 3, 4, 5, 8, 9 })	// ... Flashlight, then (after PiggyBank, Battery) PotOGold's pulse and JackOBlaster's blast
+			foreach (int n in new[] { 1, 2, 3, 4, 5, 8, 9, 10, 11 })	// ... Flashlight, then (after PiggyBank, Battery) Crossbow, PotOGold's pulse, JackOBlaster's and PunchingGlove's blasts
 			{
 				Play();
-				gm.def.creepDiffStartLevel = 1;
-				gm.def.enablePotOGold = gm.def.enableJackOBlaster = true;
 				Build(5, 4, n);
 				RunUntil(() => Creeps().Any(c => c.HP < c.maxHP), 30);
 				Creep hit = Creeps().First(c => c.HP < c.maxHP);
@@ -117,7 +141,7 @@ namespace Game.Tests
 			Creep boss = (Object.Instantiate(gm.creepBossNormal1Prefab) as GameObject).GetComponent<Creep>();
 			boss.SetParentTile(2, 6);
 			boss.Init();
-			Assert.Equal(160 * 4, boss.maxHP);
+			Assert.Equal(240 * 4, boss.maxHP);	// 80 a wave from the level's start level 1
 			boss.secondsOld = 13.4f;
 			boss.ApplyBeamDamage(1000, false);
 			// 12 x 5 coins; 10 x wave 3 x 5 points, doubled for its 13.4 s of age
@@ -196,9 +220,12 @@ namespace Game.Tests
 			FlurryAgent.SetAPIKey("key");
 			FlurryAgent.StartSession();
 			Singletone<GooglePlayConnection>.instance.start(0);
+			gm.AddToCoins(1000);
 			Build(5, 4, 2);
 			Build(3, 4, 2);
 			Build(8, 4, 2);
+			Build(4, 3, 5);
+			Build(5, 5, 5);
 			Do("tap " + Tile(7, 4));
 			RunUntil(() => !gm.GetGameTile(7, 4).myObstacle, 20);
 			Do("tap " + Tile(6, 4));
