@@ -74,8 +74,8 @@ public class Projectile : MonoBehaviour {
             creepsAlreadyHit = new List<int>();
             FaceTarget();
         }
-        // Blast projectiles also track doodads already hit, fresh for each shot.
-        if( isBlast ) {
+        // Blasts and shots that can't be blocked also track doodads already hit, fresh for each shot.
+        if( isBlast || canNotBeBlocked ) {
             doodadsAlreadyHit = new List<int>();
         }
         alreadyHitTheDoor = false;

@@ -79,6 +79,11 @@ namespace Game.Tests
 			Obstacle present = gm.GetGameTile(7, 4).myObstacle.GetComponent<Obstacle>();
 			RunUntil(() => !gm.GetGameTile(6, 4).myObstacle, 30);
 			Assert.True(!gm.GetGameTile(6, 4).myObstacle && present.health < present.maxHP);
+			gm.AddToCoins(1000);
+			Build(6, 4, 6);
+			Do("tap " + Tile(6, 4), "wait 0.3", Menu(6, 4, 2), "wait 0.3", "tap " + Tile(6, 4));
+			RunUntil(() => !gm.GetGameTile(6, 4).myObstacle, 30);
+			Assert.Null(gm.GetGameTile(6, 4).myObstacle);	// the smashed bank breaks too: a reused bolt's hit list is fresh
 		}
 
 		[Fact]
