@@ -23,8 +23,8 @@ public class AccelObject : MonoBehaviour
     {
         if (Input.acceleration.sqrMagnitude > 0f)
         {
-            // The reference orientation exists only if the accelerometer reported a value at
-            // start; the experimental mode needs it.
+            // The reference orientation is taken from the first nonzero accelerometer reading, here
+            // or in Update; the experimental mode needs it.
             initialOrientationObj = new GameObject("InitialOrientation");
             initialOrientationObj.transform.forward = Input.acceleration;
             initialOrientationObj.transform.right = -initialOrientationObj.transform.right;
@@ -41,6 +41,10 @@ public class AccelObject : MonoBehaviour
         Vector3 accelOrientation = Input.acceleration;
         if (useExperimentalInitialOrientation)
         {
+            if (initialOrientationObj == null)
+            {
+                Start();
+            }
             accelOrientation = initialOrientationObj.transform.InverseTransformDirection(accelOrientation);
         }
 

@@ -105,8 +105,9 @@ public class BuildMenu : MonoBehaviour
 		if(disappearing)
 		{
 			// Disappearing counts down from wherever appearing stopped, so hiding part way through
-			// shortens the fade-out.
-			currentProgress -= Time.deltaTime;
+			// shortens the fade-out. Progress stays in appear seconds, so a full fade-out lasts
+			// disappearSeconds.
+			currentProgress -= Time.deltaTime * appearSeconds / disappearSeconds;
 			if(currentProgress <= 0.0f)
 			{
 				// Destruction happens at the end of the frame, so the progress broadcast below
@@ -114,7 +115,7 @@ public class BuildMenu : MonoBehaviour
 				DestroyObject(gameObject);
 			}
 
-			float progress = currentProgress / disappearSeconds;
+			float progress = currentProgress / appearSeconds;
 			gameObject.BroadcastMessage("SetAppearanceProgress", progress);
 		}
 	}
@@ -324,6 +325,10 @@ public class BuildMenu : MonoBehaviour
 	void Show()
 	{
 		appearing = true;
+		disappearing = false;
+		// Each row's darkener is turned on again below only if that row has two or more buttons.
+		myTopRowDarkener.gameObject.SetActiveRecursively(false);
+		myBottomRowDarkener.gameObject.SetActiveRecursively(false);
 		
 		// Counts available towers with the same rules and order used by
 		// CreateNextBuildableTowerButton.

@@ -285,8 +285,12 @@ public class Creep : MonoBehaviour
 		pinkPoof.transform.Rotate(0f, 0f, Random.Range(0, 360), Space.Self);
 		pinkPoof.transform.Translate(0f, 0f, -0.05f);
 
-		// hack - parent a box collider to this
-		BoxCollider boxCollider = AnimObj.AddComponent<BoxCollider>();
+		// hack - parent a box collider to this, once, as a pooled creep keeps it
+		BoxCollider boxCollider = AnimObj.GetComponent<BoxCollider>();
+		if (!boxCollider)
+		{
+			boxCollider = AnimObj.AddComponent<BoxCollider>();
+		}
 
 		Vector3 bounds = mySprite.GetUntrimmedBounds().extents;
 		bounds.z = 0.7f;
@@ -295,7 +299,11 @@ public class Creep : MonoBehaviour
 		boxCollider.center = Vector3.zero;
 		
 		// add the InstantButton script to this object
-		rui_instantbutton3 ib = AnimObj.AddComponent<rui_instantbutton3>();
+		rui_instantbutton3 ib = AnimObj.GetComponent<rui_instantbutton3>();
+		if (!ib)
+		{
+			ib = AnimObj.AddComponent<rui_instantbutton3>();
+		}
 		ib.targetScale = 1.0f; // Default 1.0, could be different for different widgets
 		ib.targetObject = this.gameObject; // The object that will get the messages. Default is this object.
 		ib.releaseMessageName = "TargetMe";

@@ -18,11 +18,12 @@ public class Floater : MonoBehaviour {
 
 	void Start ()
 	{
-	    // Not spawned from a pool, so reset alpha here; pooled instances get PoolGet from the pool
-	    // instead.
+	    // Not spawned from a pool, so reset alpha and take the starting height here; pooled
+	    // instances get PoolGet from the pool and PoolPostInit from their caller instead.
 	    if (myPool == null)
 	    {
 	        PoolGet(null);
+	        PoolPostInit();
 	    }
 	}
 	

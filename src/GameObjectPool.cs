@@ -56,7 +56,9 @@ public class GameObjectPool : MonoBehaviour
 			GameObject workingObj = gameObjects.Dequeue();
 			if(workingObj == null)
 			{
+				// Destroyed while queued: skip it and hand out the next one or a fresh instance.
 				Debug.Log("WHAT THE FUCK");
+				return Get();
 			}
 			workingObj.SetActiveRecursively(true);
 			// Activation comes before the broadcast because BroadcastMessage only reaches active
@@ -78,9 +80,10 @@ public class GameObjectPool : MonoBehaviour
 	
 	public void Put(GameObject returningObj)
 	{
-		// Put assumes parentGameObject is set, unlike Get and PoolManagerPostInit, which check for
-		// it.
-		returningObj.transform.parent = parentGameObject.transform;
+		if(parentGameObject)
+		{
+			returningObj.transform.parent = parentGameObject.transform;
+		}
 		gameObjects.Enqueue(returningObj);
 		returningObj.SetActiveRecursively(false);
 	}

@@ -101,6 +101,8 @@ public class InputManager : MonoBehaviour
             RaycastHit ray_hit = new RaycastHit();
             // Only colliders on layer 13 can be hit, so buttons must live on that layer.
             LayerMask layer_mask = (1 << 13);
+            // A press that hits no button leaves no target from an earlier press.
+            buttonObj = null;
             if (Physics.Raycast(r, out ray_hit, 100000000f, layer_mask))
             {
                 buttonObj = ray_hit.collider.gameObject;

@@ -11,6 +11,8 @@ public class PreviewPiece : MonoBehaviour
 	void PoolGet(GameObjectPool owningPool)
 	{
 		myPool = owningPool;
+		// A bed mirrored for a left approach comes back mirrored, so each checkout starts unscaled.
+		transform.localScale = Vector3.one;
 	}
 
 	void EverybodyBackInThePool()

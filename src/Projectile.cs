@@ -66,7 +66,9 @@ public class Projectile : MonoBehaviour {
         // Reset to 1 so a recycled projectile does not carry a previous multiplier; the damageMult
         // check below therefore only takes effect for a value above 1.
         damageMult = 1f;
-        mySpriteAnim2.gameObject.SetActiveRecursively( false );
+        if( mySpriteAnim2 ) {
+            mySpriteAnim2.gameObject.SetActiveRecursively( false );
+        }
     
         // Straight projectiles get a fresh hit list per shot, so one creep is counted once per
         // flight rather than once per pool lifetime.

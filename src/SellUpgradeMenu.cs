@@ -61,8 +61,8 @@ public class SellUpgradeMenu : MonoBehaviour
 		// animate the appearance of this and all the buttons on it
 		if( appearing)
 		{
-			// Progress runs 0 to appearSeconds while appearing, then back down to 0 while
-			// disappearing, so one field serves both directions.
+			// Progress runs 0 to appearSeconds while appearing, then back down to 0 over
+			// disappearSeconds while disappearing, so one field serves both directions.
 			currentProgress += Time.deltaTime;
 			
 			if( currentProgress >= appearSeconds)
@@ -82,7 +82,7 @@ public class SellUpgradeMenu : MonoBehaviour
 		// progress instead of jumping.
 		if( disappearing)
 		{
-			currentProgress -= Time.deltaTime;
+			currentProgress -= Time.deltaTime * appearSeconds / disappearSeconds;
 			
 			if( currentProgress <= 0f)
 			{
@@ -97,7 +97,7 @@ public class SellUpgradeMenu : MonoBehaviour
 			else
 			{
 				// broadcast to children
-				float goalPercentage = currentProgress / disappearSeconds;
+				float goalPercentage = currentProgress / appearSeconds;
 				gameObject.BroadcastMessage( "SetAppearanceProgress", goalPercentage);
 			}
 		}

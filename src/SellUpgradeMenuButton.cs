@@ -48,8 +48,7 @@ public class SellUpgradeMenuButton : MonoBehaviour
 	
 	void UpgradeTower()
 	{
-		// Activation takes precedence, but the purchase check below still runs, so both can fire
-		// on the same press.
+		// Activation takes precedence; the purchase is tried only when the tower is not activated.
 		if( myTower.activateInsteadOfUpgrade &&
 			myTower.activateIsReady &&
 			!gameManager.powerTowerIsActive)
@@ -60,7 +59,7 @@ public class SellUpgradeMenuButton : MonoBehaviour
 		}
 
 		// check have enough money to complete purchase!
-		if( myTower.upgradeToThisTowerPrefab != null &&
+		else if( myTower.upgradeToThisTowerPrefab != null &&
 		    gameManager.numCoins >= myTower.upgradeCost)
 		{
 			myGameTile.UpgradeTower( false);

@@ -182,6 +182,7 @@ public class SqliteR
         {
             MonoBehaviour.print("!!!ERROR!!! " + ex);
             // Closes on any failed command and returns null, so callers must check for null.
+            cmd.Dispose();
             this.CloseDatabase();
             return null;
         }
@@ -201,8 +202,13 @@ public class SqliteR
 
                 for (int i = 0; i < reader.FieldCount; i++)
                 {
-                    // Known types are read with their typed getters; anything else falls back to
-                    // GetValue.
+                    // A NULL is stored as null. Known types are read with their typed getters;
+                    // anything else falls back to GetValue.
+                    if (reader.IsDBNull(i))
+                    {
+                        values[i] = null;
+                        continue;
+                    }
                     TypeCode typeCode = Type.GetTypeCode(reader.GetFieldType(i));
                     switch (typeCode)
                     {
@@ -234,6 +240,7 @@ public class SqliteR
         }
         // A non-read query still returns an empty table, not null.
         reader.Close();
+        cmd.Dispose();
         return data;
     }
 

@@ -248,7 +248,7 @@ public class TowerTurret : MonoBehaviour
 		}
 		
 		// prefer doodad target
-		if (gameManager.currentDoodadTarget != null && targetObj != gameManager.currentDoodadTarget)
+		if (gameManager.currentDoodadTarget != null && targetObj != gameManager.currentDoodadTarget && !doesNotTargetObstacles)
 		{
 			Creep c = gameManager.currentDoodadTarget.GetComponent<Creep>();
             Vector3 objectCenter = c ? c.GetSpriteCenter() : gameManager.currentDoodadTarget.transform.position;

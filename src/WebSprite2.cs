@@ -34,6 +34,13 @@ public class WebSprite2 : MonoBehaviour
     	WWW www = new WWW(imageUrl);
     	yield return www;
 
+        // A failed download leaves the old picture and sends no WebSpriteLoaded.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            yield break;
+        }
+
         DestroyData();
         
         runtimeTexture = www.texture;

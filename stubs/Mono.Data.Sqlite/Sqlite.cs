@@ -40,5 +40,6 @@ namespace Mono.Data.Sqlite
 		public float GetFloat(int i) { return r.GetFloat(i); }
 		public bool GetBoolean(int i) { return r.GetBoolean(i); }
 		public object GetValue(int i) { return r.GetValue(i); }
+		public bool IsDBNull(int i) { return r.IsDBNull(i); }
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -195,6 +196,16 @@ namespace Game.Tests
 			Assert.True(Saw("Could not resolve host"));
 			Assert.False(Saw("open: NewsLoadedBar"));
 			Assert.Equal(0, Creeps1FileIO.GetLastSeenNewsID());
+
+			// the listing loads but its picture is missing: no picture shows
+			string news = Path.Combine(dataDir, "news_creeps");
+			Directory.CreateDirectory(news);
+			File.WriteAllText(Path.Combine(news, "iphone_r.txt"), "12345;1;gone.png;http://www.news-host.example/news_creeps/");
+			Engine.wwwHosts["www.news-host.example"] = dataDir;
+			Engine.Reset();
+			Load("LevelSelectScene");
+			Assert.False(Saw("open: NewsLoadedBar"));
+			Assert.True(Saw("404 Not Found"));
 		}
 
 		[Fact]
