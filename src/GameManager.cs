@@ -328,12 +328,12 @@ public class GameManager : MonoBehaviour
 		bw.Write(GlobalData._currentLevelPack);
 		bw.Write(GlobalData._currentLevelIndex);
 		bw.Write((int)GlobalData._currentLevelType);
-		bw.Write((Int32)bedHP);
+		bw.Write(bedHP);
 		Debug.Log("myDoor = " + myDoor);
 		// The door is read from myDoor, which SetSpawnTile creates, so a save is only possible
 		// once a spawn tile has been set.
 		Obstacle obs = myDoor.GetComponent<Obstacle>();
-		bw.Write((float)obs.health);
+		bw.Write(obs.health);
 	    bw.Write(gameOver);
 		bw.Write(showGameOverDialogDelay);
 		bw.Write(GlobalData._levelSelectPreviewAnchorOffset);
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
 			bw.Write(i);
 			bw.Write(j);
 			bw.Write((int)obs2.doodadType);
-			bw.Write((float)obs2.health);
+			bw.Write(obs2.health);
 			if (currentDoodadTarget == g) {
 				bw.Write(true);
 			} else {
@@ -450,8 +450,7 @@ public class GameManager : MonoBehaviour
 			// The turret block is written for any tower that has a turret, after the type-specific
 			// fields.
 			if (tb.myTurret != null) {
-				float angle = tb.myTurret.transform.eulerAngles.z;
-				bw.Write(angle);
+				bw.Write(tb.myTurret.transform.eulerAngles.z);
 				bw.Write(tb.myTurret.currentCooldownTimeInSeconds);
 			}
 		}
@@ -469,14 +468,14 @@ public class GameManager : MonoBehaviour
 			bw.Write(proj.transform.eulerAngles.z);
 			bw.Write(proj.damageMult);
 			bw.Write(proj.acquireRange);
-			int num = proj.creepsAlreadyHit != null ? proj.creepsAlreadyHit.Count : 0;
-			bw.Write(num);
-			for (int i = 0; i < num; ++i) {
+			int count = proj.creepsAlreadyHit != null ? proj.creepsAlreadyHit.Count : 0;
+			bw.Write(count);
+			for (int i = 0; i < count; ++i) {
 				bw.Write(proj.creepsAlreadyHit[i]);
 			}
-			num = proj.doodadsAlreadyHit != null ? proj.doodadsAlreadyHit.Count : 0;
-			bw.Write(num);
-			for (int i = 0; i < num; ++i) {
+			count = proj.doodadsAlreadyHit != null ? proj.doodadsAlreadyHit.Count : 0;
+			bw.Write(count);
+			for (int i = 0; i < count; ++i) {
 				bw.Write(proj.doodadsAlreadyHit[i]);
 			}
 			// The target is stored by creep ID, with -1 meaning no creep target. On load, the
@@ -485,7 +484,7 @@ public class GameManager : MonoBehaviour
 			if (c) {
 				bw.Write(c.ID);
 			} else {
-				bw.Write((Int32)(-1));
+				bw.Write(-1);
 			}
 		}
 		
@@ -1170,8 +1169,7 @@ public class GameManager : MonoBehaviour
 				tp.z = 0;
 				theMap[i,j].transform.localPosition = tp;
 				
-				Vector3 newScale = new Vector3(tileScale, tileScale, tileScale);
-				theMap[i,j].transform.localScale = newScale;
+				theMap[i,j].transform.localScale = new Vector3(tileScale, tileScale, tileScale);
 				GameTile gt = theMap[i,j].GetComponent<GameTile>();
 				// A tile ID is its column plus its row times mapW. TilePressed and the save code
 				// reverse it with % and /.
@@ -1192,20 +1190,20 @@ public class GameManager : MonoBehaviour
 		def = GlobalData.levelDefs[levelID];
 		
 		GameObject pathobj = (GameObject)(Instantiate(pathPrefab));
-		CreepsPath pathScrip2t = pathobj.GetComponent<CreepsPath>();
+		CreepsPath pathScript = pathobj.GetComponent<CreepsPath>();
 		pathobj.transform.parent = pathGroup.transform;
-		pathScrip2t.pathDirections.Clear();
+		pathScript.pathDirections.Clear();
 		
-		pathScrip2t.x = def.doorX;
-		pathScrip2t.y = def.doorY;
+		pathScript.x = def.doorX;
+		pathScript.y = def.doorY;
 		// A path of N road tiles has N-1 steps between them.
 		for (int i = 0; i < (def.numRoadTiles-1); ++i) {
-			pathScrip2t.pathDirections.Add(def.roadDirections[i]);
+			pathScript.pathDirections.Add(def.roadDirections[i]);
 		}
 		int newSpawn_i = 0;
 		int newSpawn_j = 0;
 		GameTile.Direction newSpawnDirection = GameTile.Direction.eInvalid;
-		pathScrip2t.Init(ref newSpawn_i, ref newSpawn_j, ref newSpawnDirection);
+		pathScript.Init(ref newSpawn_i, ref newSpawn_j, ref newSpawnDirection);
 		
 		// The level definition arrays are read over a fixed 12 by 8 area, no matter what mapW and
 		// mapH are.
@@ -1300,19 +1298,19 @@ public class GameManager : MonoBehaviour
 		def = GlobalData.levelDefs[levelID];
 		
 		GameObject pathobj = (GameObject)(Instantiate(pathPrefab));
-		CreepsPath pathScrip2t = pathobj.GetComponent<CreepsPath>();
+		CreepsPath pathScript = pathobj.GetComponent<CreepsPath>();
 		pathobj.transform.parent = pathGroup.transform;
-		pathScrip2t.pathDirections.Clear();
+		pathScript.pathDirections.Clear();
 		
-		pathScrip2t.x = def.doorX;
-		pathScrip2t.y = def.doorY;
+		pathScript.x = def.doorX;
+		pathScript.y = def.doorY;
 		for (int i = 0; i < (def.numRoadTiles-1); ++i) {
-			pathScrip2t.pathDirections.Add(def.roadDirections[i]);
+			pathScript.pathDirections.Add(def.roadDirections[i]);
 		}
 		int newSpawn_i = 0;
 		int newSpawn_j = 0;
 		GameTile.Direction newSpawnDirection = GameTile.Direction.eInvalid;
-		pathScrip2t.Init(ref newSpawn_i, ref newSpawn_j, ref newSpawnDirection);
+		pathScript.Init(ref newSpawn_i, ref newSpawn_j, ref newSpawnDirection);
 		
 		totalNumWaves = Mathf.Min(100, def.numWaves);
 		
@@ -1485,12 +1483,11 @@ public class GameManager : MonoBehaviour
 			// add it now:
 			if(!GlobalData._revMobObj) {
 				GlobalData._revMobObj = new GameObject("_RevMobObj");
-				RevMobTest revMobTest = GlobalData._revMobObj.AddComponent<RevMobTest>();
+				GlobalData._revMobObj.AddComponent<RevMobTest>();
 			}
 			break;
 		}
-		// This holds one slot per TowerType, which has 15 values, so there is one spare.
-		numTowersBuilt = new int[16];
+		numTowersBuilt = new int[(int)TowerType.NumTowerTypes];
 		Time2.timeScale = 1.0f;
 		soldSomething = false;
 		timeTillDecrementScore = (10.0f/60.0f);
@@ -1584,8 +1581,7 @@ public class GameManager : MonoBehaviour
 	{
 		// The camera size keeps the board in view on narrow screens. For example, at an aspect of
 		// 16/9 the size is 0.84, and Max raises it to 1.0.
-		float newCameraSize = Mathf.Max(1.5f/mainCamera.aspect, 1.0f);
-		mainCamera.orthographicSize = newCameraSize;
+		mainCamera.orthographicSize = Mathf.Max(1.5f/mainCamera.aspect, 1.0f);
 		RunCreeps1Game();
 	}
 	
@@ -1595,8 +1591,7 @@ public class GameManager : MonoBehaviour
 		if (currentScore < 0) {
 			currentScore = 0;
 		}
-		string s = "Score " + currentScore;
-		scoreText.text = s;
+		scoreText.text = "Score " + currentScore;
 		scoreText.Commit();
 	}
 		
@@ -1945,7 +1940,7 @@ public class GameManager : MonoBehaviour
 	/// returned. A large doodad also takes the three tiles to its right and above, so i+1 and j+1
 	/// must be on the map.
 	/// </summary>
-	public GameObject AddRemoveDoodad(int i, int j, DoodadType eDoodadType, float healthOverride = -1, float maxHeathOverride = -1)
+	public GameObject AddRemoveDoodad(int i, int j, DoodadType eDoodadType, float healthOverride = -1, float maxHealthOverride = -1)
 	{
 		GameObject tile = theMap[i, j];
 		GameTile gameTile = tile.GetComponent<GameTile>();
@@ -2029,8 +2024,8 @@ public class GameManager : MonoBehaviour
 		if (healthOverride > 0.0f) {
 			obstacleInfo.health = healthOverride;
 		}
-		if (maxHeathOverride > 0.0f) {
-			obstacleInfo.maxHP = maxHeathOverride;
+		if (maxHealthOverride > 0.0f) {
+			obstacleInfo.maxHP = maxHealthOverride;
 		}
 		
 		if (obstacleInfo.isLarge) {
@@ -2318,11 +2313,11 @@ public class GameManager : MonoBehaviour
 		po.transform.position = new Vector3(x, y, z);
 		po.transform.rotation = Quaternion.identity;
 		po.transform.eulerAngles = new Vector3(0, 0, theta);
-		Projectile pScrpot = po.GetComponent<Projectile>();
-		pScrpot.towerType = towerType;
-		pScrpot.towerLevel = towerLevel;
+		Projectile projectile = po.GetComponent<Projectile>();
+		projectile.towerType = towerType;
+		projectile.towerLevel = towerLevel;
 		
-		return pScrpot;
+		return projectile;
 	}
 
 	private void SpawnCreepRandomLocation()
@@ -2341,10 +2336,8 @@ public class GameManager : MonoBehaviour
 			}
 			GameObject newcreep = (GameObject)(Instantiate(GetNextCreepPrefab()));
 			newcreep.transform.parent = creepsGroup.transform;
-			Vector3 scale = new Vector3(1, 1, 1);
-			newcreep.transform.localScale = scale;
-			Vector3 newPos = GetGameTilePos(random_i, random_j);
-			newcreep.transform.position = newPos;
+			newcreep.transform.localScale = new Vector3(1, 1, 1);
+			newcreep.transform.position = GetGameTilePos(random_i, random_j);
 			Creep c = newcreep.GetComponent<Creep>();
 			c.SetParentTile(random_i, random_j);
 		}
