@@ -182,7 +182,7 @@ public class Creep : MonoBehaviour
 				// baseCreepHealth / 16 is 5. At wave 45, beyond is 0, so this adds 1 * 45 * 5 =
 				// 225. At wave 85 it adds 5 * 85 * 5 = 2125, and the 80+ tier below adds 1.5 * 1 *
 				// 85 * 5 = 637. Tiers stack, and each tier's weight rises every ten waves.
-				healthVal += (beyond+1) * (gameManager.currentWave * (int)(baseCreepHealth/16));
+				healthVal += (beyond+1) * (gameManager.currentWave * (baseCreepHealth/16));
 			}
 
 			if (gameManager.currentWave > 79)
@@ -190,7 +190,7 @@ public class Creep : MonoBehaviour
 				int beyond = (gameManager.currentWave - 80);
 				beyond = beyond / 10;
 				
-				healthVal += (int)(1.5f * (beyond+1) * (gameManager.currentWave * (int)(baseCreepHealth/16)));
+				healthVal += (int)(1.5f * (beyond+1) * (gameManager.currentWave * (baseCreepHealth/16)));
 			}
 
 			if (gameManager.currentWave > 119)
@@ -198,7 +198,7 @@ public class Creep : MonoBehaviour
 				int beyond = (gameManager.currentWave - 120);
 				beyond = beyond / 10;
 				
-				healthVal += (int)(2.0f * (beyond+1) * (gameManager.currentWave * (int)(baseCreepHealth/16)));
+				healthVal += (int)(2.0f * (beyond+1) * (gameManager.currentWave * (baseCreepHealth/16)));
 			}
 
 			if (gameManager.currentWave > 159)
@@ -206,7 +206,7 @@ public class Creep : MonoBehaviour
 				int beyond = (gameManager.currentWave - 160);
 				beyond = beyond / 10;
 				
-				healthVal += (int)(3.0f * (beyond+1) * (gameManager.currentWave * (int)(baseCreepHealth/16)));
+				healthVal += (int)(3.0f * (beyond+1) * (gameManager.currentWave * (baseCreepHealth/16)));
 			}
 
 			if (gameManager.currentWave > 199)
@@ -214,7 +214,7 @@ public class Creep : MonoBehaviour
 				int beyond = (gameManager.currentWave - 200);
 				beyond = beyond / 10;
 				
-				healthVal += (int)(4.0f * (beyond+1) * (gameManager.currentWave * (int)(baseCreepHealth/16)));
+				healthVal += (int)(4.0f * (beyond+1) * (gameManager.currentWave * (baseCreepHealth/16)));
 			}
 		}
 
@@ -242,8 +242,7 @@ public class Creep : MonoBehaviour
 
 		collider.center = new Vector3(0,spriteVOffset,0);
 		collider.isTrigger = true;
-		Transform trans = this.gameObject.transform.FindChild("AnimatedSprite");
-		GameObject AnimObj = trans.gameObject;
+		GameObject AnimObj = this.gameObject.transform.FindChild("AnimatedSprite").gameObject;
 
 		AnimObj.transform.localPosition = Vector3.zero;
 		AnimObj.transform.Translate(0f,spriteVOffset,-0.045f);
@@ -346,13 +345,13 @@ public class Creep : MonoBehaviour
 			} else {
 				// Tilt is doubled and clamped to [-1, 1], so the factor ranges from 0.2 to 1.8.
 				// Moving against the tilt gives the mirrored value.
-				float accelerationZ = 2*Input.acceleration.y;
-				accelerationZ = Mathf.Min(1.0f, accelerationZ);
-				accelerationZ = Mathf.Max(-1.0f, accelerationZ);
+				float tilt = 2*Input.acceleration.y;
+				tilt = Mathf.Min(1.0f, tilt);
+				tilt = Mathf.Max(-1.0f, tilt);
 				if (positiveDirection) {
-					return 1.0f+accelerationZ*0.8f;
+					return 1.0f+tilt*0.8f;
 				} else {
-					return 1.0f-accelerationZ*0.8f;
+					return 1.0f-tilt*0.8f;
 				}
 			}
 		}
@@ -364,13 +363,13 @@ public class Creep : MonoBehaviour
 			if (Input.acceleration.sqrMagnitude == 0) {
 				return 0.3f;
 			} else {
-				float accelerationZ = 2*Input.acceleration.x;
-				accelerationZ = Mathf.Min(1.0f, accelerationZ);
-				accelerationZ = Mathf.Max(-1.0f, accelerationZ);
+				float tilt = 2*Input.acceleration.x;
+				tilt = Mathf.Min(1.0f, tilt);
+				tilt = Mathf.Max(-1.0f, tilt);
 				if (positiveDirection) {
-					return 1.0f+accelerationZ*0.8f;
+					return 1.0f+tilt*0.8f;
 				} else {
-					return 1.0f-accelerationZ*0.8f;
+					return 1.0f-tilt*0.8f;
 				}
 			}
 		}
@@ -489,18 +488,18 @@ public class Creep : MonoBehaviour
 		SoundManager.PlayOneShot( gameManager.poofOutSound, 1.0f /*volume*/, 1 /*pitch*/, null /*parent*/,null, 0.12f /*pitchDeviance*/);	
 
 		// DWARF DEATH
-		bool playingSill = false;
+		bool playingSilly = false;
 		if ((sillyDeathSounds != null) && (sillyDeathSounds.Length > 0))
 		{
 			// The silly sound replaces the normal death sound roughly one death in twenty.
 			if (Random.Range(0, 20) == 0)
 			{
-				playingSill = true;
+				playingSilly = true;
 			}
 		}
 
 		int randSound = 0;
-		if (playingSill)
+		if (playingSilly)
 		{
 			randSound = Random.Range(0, sillyDeathSounds.Length);
 			SoundManager.PlayOneShot( sillyDeathSounds[randSound], 1.0f /*volume*/, 1 /*pitch*/, null /*parent*/,
@@ -536,27 +535,27 @@ public class Creep : MonoBehaviour
 			gameManager.AddToScore(CalcPointValue());
 			
 			// make the little floater puff that shows the coins you gained
-			GameObject coinBlingPrefab = gameManager.coinfloaterPool.Get();
-			coinBlingPrefab.transform.position = this.mySprite.transform.position;
+			GameObject coinFloater = gameManager.coinfloaterPool.Get();
+			coinFloater.transform.position = this.mySprite.transform.position;
 			
 			// raise it up a bit so you can see it.
 			if (healthBarHeight > 0f)
 			{
-				coinBlingPrefab.transform.Translate(0, healthBarHeight * myScale, 0);
+				coinFloater.transform.Translate(0, healthBarHeight * myScale, 0);
 			}
 			else
 			{
-				coinBlingPrefab.transform.Translate(0, 0.15f, 0);
+				coinFloater.transform.Translate(0, 0.15f, 0);
 			}
 
-			Floater floater = coinBlingPrefab.GetComponent<Floater>();
+			Floater floater = coinFloater.GetComponent<Floater>();
 			floater.myText.text = "+" + this.cashValue;
 			floater.myText.Commit();
 			
 			// We could potentially be using the floater from a pool that already had its init
 			// function executed. If so, it would never see the text above, so this tells it to
 			// start over.
-			coinBlingPrefab.SendMessage("PoolPostInit");
+			coinFloater.SendMessage("PoolPostInit");
 		}
 		
 		// end up one way or the other, kill the creep now
@@ -844,8 +843,8 @@ public class Creep : MonoBehaviour
 			}
 			else if (currentDirection == GameTile.Direction.eRight)
 			{
-				GameTile rightTile = gameManager.GetGameTile(parentTile_i - 1, parentTile_j);
-				if (IsValidDestination(rightTile))
+				GameTile leftTile = gameManager.GetGameTile(parentTile_i - 1, parentTile_j);
+				if (IsValidDestination(leftTile))
 				{
 					currentDirection = GameTile.Direction.eLeft;
 					movementMode = MovementMode.eDeparting;
@@ -1231,10 +1230,10 @@ public class Creep : MonoBehaviour
 		
 		if (proj.spawnOnImpact && proj.spawnPrefab)
 		{
-			GameObject thing = (GameObject)Instantiate(proj.spawnPrefab);
-			thing.transform.position = this.transform.position;
-			thing.transform.rotation = proj.transform.rotation;
-			Projectile spawnProj = thing.GetComponent<Projectile>();
+			GameObject spawnObj = (GameObject)Instantiate(proj.spawnPrefab);
+			spawnObj.transform.position = this.transform.position;
+			spawnObj.transform.rotation = proj.transform.rotation;
+			Projectile spawnProj = spawnObj.GetComponent<Projectile>();
 			spawnProj.damageMult = proj.damageMult;
 			// The spawned projectile does not arm at once, which keeps it from triggering on this
 			// creep immediately.

@@ -389,7 +389,7 @@ public class GlobalData : MonoBehaviour
 				binReader.ReadBoolean();
 				binReader.ReadBoolean();
 				binReader.ReadBoolean();
-				levelDef.creepDiffStartLevel = (int)binReader.ReadInt32();
+				levelDef.creepDiffStartLevel = binReader.ReadInt32();
 				levelDef.creepHealthMult = binReader.ReadSingle();
 				
 				// just in case - file may not contain doodad health values at all
