@@ -378,18 +378,18 @@ public class GameOverSummary : MonoBehaviour
 		
         // Gold-star counts are taken before and after saving, so the achievements below fire only
         // when this save changed the grand total.
-        int gstotal1 = Creeps1FileIO.GetGrandTotalGoldStars(false);
+        int goldStarsBefore = Creeps1FileIO.GetGrandTotalGoldStars(false);
 
         //Report scores and badges for the level ID to the Android file system
         gameManager.ReportScoreForLevel(gameManager.def.levelID, total, badgeFlagsForAndroidPrefs);
 
-        int gstotal2 = Creeps1FileIO.GetGrandTotalGoldStars(false);
+        int goldStarsAfter = Creeps1FileIO.GetGrandTotalGoldStars(false);
 
-        if (gstotal1 != gstotal2 && GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
-            Singletone<GooglePlayManager>.instance.submitScore("leaderboard_gold_stars", gstotal2);
+        if (goldStarsBefore != goldStarsAfter && GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
+            Singletone<GooglePlayManager>.instance.submitScore("leaderboard_gold_stars", goldStarsAfter);
 
             // A total of exactly 1 means this was the first gold star.
-            if (gstotal2 == 1) {
+            if (goldStarsAfter == 1) {
                 //Achievement One for the Road
                 Singletone<GooglePlayManager>.instance.reportAchievement("achievement_one_for_the_road");
             }

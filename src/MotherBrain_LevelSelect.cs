@@ -73,23 +73,23 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		levelPackToResume = GlobalData._currentLevelPack;
 		levelTypeToResume = GlobalData._currentLevelType;
 		
-		towerBuildIconSpriteNames = new string[16];
+		towerBuildIconSpriteNames = new string[(int)TowerType.NumTowerTypes];
 		
-		towerBuildIconSpriteNames[0] = "biGlue";
-		towerBuildIconSpriteNames[1] = "biBlaster";
-		towerBuildIconSpriteNames[2] = "biBoomerang";
-		towerBuildIconSpriteNames[3] = "biShuriken";
-		towerBuildIconSpriteNames[4] = "biFlashlight";
-		towerBuildIconSpriteNames[5] = "biPiggyBank";
-		towerBuildIconSpriteNames[6] = "biBattery";
-		towerBuildIconSpriteNames[7] = "biCrossbow";
-		towerBuildIconSpriteNames[8] = "biPotOGold";
-		towerBuildIconSpriteNames[9] = "biJack";
-		towerBuildIconSpriteNames[14] = "biPunchingGlove";
-		towerBuildIconSpriteNames[10] = "biUFO";
-		towerBuildIconSpriteNames[11] = "biSpider";
-		towerBuildIconSpriteNames[12] = "biWhirlwind";
-		towerBuildIconSpriteNames[13] = "biOil";
+		towerBuildIconSpriteNames[(int)TowerType.Glue] = "biGlue";
+		towerBuildIconSpriteNames[(int)TowerType.Blaster] = "biBlaster";
+		towerBuildIconSpriteNames[(int)TowerType.Boomerang] = "biBoomerang";
+		towerBuildIconSpriteNames[(int)TowerType.Shuriken] = "biShuriken";
+		towerBuildIconSpriteNames[(int)TowerType.Flashlight] = "biFlashlight";
+		towerBuildIconSpriteNames[(int)TowerType.PiggyBank] = "biPiggyBank";
+		towerBuildIconSpriteNames[(int)TowerType.Battery] = "biBattery";
+		towerBuildIconSpriteNames[(int)TowerType.Crossbow] = "biCrossbow";
+		towerBuildIconSpriteNames[(int)TowerType.PotOGold] = "biPotOGold";
+		towerBuildIconSpriteNames[(int)TowerType.JackOBlaster] = "biJack";
+		towerBuildIconSpriteNames[(int)TowerType.PunchingGlove] = "biPunchingGlove";
+		towerBuildIconSpriteNames[(int)TowerType.UFO] = "biUFO";
+		towerBuildIconSpriteNames[(int)TowerType.Spider] = "biSpider";
+		towerBuildIconSpriteNames[(int)TowerType.Whirlwind] = "biWhirlwind";
+		towerBuildIconSpriteNames[(int)TowerType.Oil] = "biOil";
 
 		levelPackCoverUIGroup = levelPackCoverUIGroup_Android;
 		
@@ -120,10 +120,10 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		if (GlobalData._showAdAfterLoadingLevelSelectScene) {
 			if (GlobalData._revMobObj != null) {
 				Debug.Log("XXXXX revMobOj exists");	
-				RevMobTest revMobOnMarsisMoist = GlobalData._revMobObj.GetComponent<RevMobTest>();
-				if (revMobOnMarsisMoist.fullscreen != null) {
+				RevMobTest revMobTest = GlobalData._revMobObj.GetComponent<RevMobTest>();
+				if (revMobTest.fullscreen != null) {
 					Debug.Log("XXXXX fullscreen exists");	
-					revMobOnMarsisMoist.fullscreen.Show();	
+					revMobTest.fullscreen.Show();	
 				}
 			} else {
 				Debug.Log("XXXXX revMobOj is null");	
@@ -245,9 +245,9 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 				// 12 tiles plus 2 spare segments give 14 segments of 0.125, so levels sit 1.75
 				// units apart; for index 3 the target is -5.25. This must stay equal to the 0.125
 				// * 14 spacing used in ShowLevelSelect.
-				int ess = 12;															// number of segments per level. must match the value in GlobalData.
+				int segmentsPerLevel = 12;															// number of segments per level. must match the value in GlobalData.
 				float segLength = 	0.125f;
-				float totalLength =	segLength * (ess + 2);								// the total number of segments. always keep 2 extras for the door and bed.
+				float totalLength =	segLength * (segmentsPerLevel + 2);								// the total number of segments. always keep 2 extras for the door and bed.
 				nextScalarMoveTarget = -indexCenter * totalLength;						// the position relative to the current index.
 				
 				// The anchor steps at centerSpeed and is clamped onto the target so it does not
@@ -392,8 +392,8 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 					0.125f * xCounter + halfScaledUnitXOffset, 0.125f * yCounter + halfScaledUnitYOffset, -0.5f);
 				goTile.transform.parent = anchor.transform;
 				
-				DOODAD temp = level.doodadArray[xCounter, yCounter];
-				if (temp != DOODAD.DOODAD_NONE) {
+				DOODAD doodad = level.doodadArray[xCounter, yCounter];
+				if (doodad != DOODAD.DOODAD_NONE) {
 					// have to offset some doodads to center them.
 					GameObject goDoodad = previewObjectPoolManager.PoolGet(previewTilePrefabs[tilesetValue]);
 					tk2dSprite sgoDoodad = goDoodad.GetComponent<tk2dSprite>();
@@ -401,7 +401,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 						0.125f * xCounter + halfScaledUnitXOffset, 0.125f * yCounter + halfScaledUnitYOffset, -0.55f);
 					goDoodad.transform.parent = anchor.transform;
 					
-					switch(temp) {
+					switch(doodad) {
 					case DOODAD.DOODAD_SMALL1:
 						sgoDoodad.SetSprite("mp_doodad_small1");
 						break;
@@ -456,7 +456,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		GameObject pathAnchor = (GameObject)(Object.Instantiate(previewPathPrefabs[tilesetValue]));
 		pathAnchor.transform.parent = anchor.transform;
 		pathAnchor.transform.Translate(0.0625f, 0.0625f, -0.6f);	// recenter 2nd objects.
-		CreepsPath pathAnchorPathComponent = (CreepsPath)pathAnchor.GetComponent<CreepsPath>();
+		CreepsPath pathAnchorPathComponent = pathAnchor.GetComponent<CreepsPath>();
 		pathAnchorPathComponent.pathDirections.Clear();
 		pathAnchorPathComponent.x = level.doorX;
 		pathAnchorPathComponent.y = level.doorY;

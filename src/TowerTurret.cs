@@ -222,8 +222,8 @@ public class TowerTurret : MonoBehaviour
 		if (currentCooldownTimeInSeconds < 0) currentCooldownTimeInSeconds = 0;
 		
 		// set some defaults
-		float targetCenterDist = 0;
-        float acquireRange = float.MaxValue;
+		float targetRadius = 0;
+        float targetEdgeDistance = float.MaxValue;
         Vector3 unitVectorToTarget = Vector3.zero;
 
 
@@ -237,10 +237,10 @@ public class TowerTurret : MonoBehaviour
 
             unitVectorToTarget = objectCenter - transform.position;
             unitVectorToTarget.z = 0;
-            targetCenterDist = Mathf.Abs(targetObj.transform.localScale.x * 0.125f);
-            acquireRange = unitVectorToTarget.magnitude - targetCenterDist;
+            targetRadius = Mathf.Abs(targetObj.transform.localScale.x * 0.125f);
+            targetEdgeDistance = unitVectorToTarget.magnitude - targetRadius;
 
-            if (acquireRange > AdjustedRange())
+            if (targetEdgeDistance > AdjustedRange())
             {
                 targetObj = null;
                 targetLockedOn = false;
@@ -255,10 +255,10 @@ public class TowerTurret : MonoBehaviour
 							
 			unitVectorToTarget = objectCenter - transform.position;
 			unitVectorToTarget.z = 0;
-			targetCenterDist = Mathf.Abs(gameManager.currentDoodadTarget.transform.localScale.x * 0.125f);
-			acquireRange = unitVectorToTarget.magnitude - targetCenterDist;
+			targetRadius = Mathf.Abs(gameManager.currentDoodadTarget.transform.localScale.x * 0.125f);
+			targetEdgeDistance = unitVectorToTarget.magnitude - targetRadius;
 			
-			if (acquireRange <= AdjustedRange())
+			if (targetEdgeDistance <= AdjustedRange())
 			{
 				targetObj = gameManager.currentDoodadTarget;
 				targetLockedOn = false;
@@ -298,8 +298,8 @@ public class TowerTurret : MonoBehaviour
 
             unitVectorToTarget = objectCenter - transform.position;
             unitVectorToTarget.z = 0;
-            targetCenterDist = Mathf.Abs(targetObj.transform.localScale.x * 0.125f);
-            acquireRange = unitVectorToTarget.magnitude - targetCenterDist;
+            targetRadius = Mathf.Abs(targetObj.transform.localScale.x * 0.125f);
+            targetEdgeDistance = unitVectorToTarget.magnitude - targetRadius;
 			
 	        if (rotatesToFaceTarget)
 			{
@@ -326,7 +326,7 @@ public class TowerTurret : MonoBehaviour
 			// shoot if locked onto the target
 			if (targetLockedOn && currentCooldownTimeInSeconds <= 0 && myBeam == null)
 			{
-                if (acquireRange > AdjustedRange())
+                if (targetEdgeDistance > AdjustedRange())
                 {
                     targetLockedOn = false;
                     currentBeamDamageAmount = 0;
@@ -359,8 +359,7 @@ public class TowerTurret : MonoBehaviour
 					go.transform.position = transform.parent.transform.position;
 					
 					// call helpers before we rotate the object
-	                GameObject hm = transform.parent.parent.gameObject;
-					GameTile gt = hm.GetComponent<GameTile>();
+	                GameTile gt = transform.parent.parent.gameObject.GetComponent<GameTile>();
 					// Tile IDs are row-major: column = ID % mapW, row = ID / mapW.
 					int curTilePosI = gt.ID % gameManager.mapW;
 					int curTilePosJ = gt.ID / gameManager.mapW;
@@ -382,8 +381,7 @@ public class TowerTurret : MonoBehaviour
 							Creep cr = targetObj.GetComponent<Creep>();
 							if (cr)
 							{
-	                            GameObject hm2 = transform.parent.parent.gameObject;
-	                            GameTile gt2 = hm2.GetComponent<GameTile>();
+	                            GameTile gt2 = transform.parent.parent.gameObject.GetComponent<GameTile>();
 	                            int curTilePosJ2 = gt2.ID / gameManager.mapW;
 								
 								// The world y of the centre of the creep's row, with 0.25-unit
@@ -476,8 +474,7 @@ public class TowerTurret : MonoBehaviour
 							// PULSE DAMAGE
 							float origDamageMult = 1;
 
-							GameObject hm = transform.parent.parent.gameObject;
-							GameTile gt = hm.GetComponent<GameTile>();
+							GameTile gt = transform.parent.parent.gameObject.GetComponent<GameTile>();
 
 							int batteryPosI = gt.ID % gameManager.mapW;
 							int batteryPosJ = gt.ID / gameManager.mapW;
@@ -514,8 +511,7 @@ public class TowerTurret : MonoBehaviour
 					if (cr)
 					{
 						// TOP OR BOTTOM LANE CORRECTION
-	                    GameObject hm = transform.parent.parent.gameObject;
-	                    GameTile gt = hm.GetComponent<GameTile>();
+	                    GameTile gt = transform.parent.parent.gameObject.GetComponent<GameTile>();
 						int curTilePosJ = gt.ID / gameManager.mapW;
 						
 						float creepWorldPosY = cr.parentTile_j * 0.25f - gameManager.def.mapHeight * 0.5f * 0.25f + 0.125f; 
@@ -538,8 +534,7 @@ public class TowerTurret : MonoBehaviour
 					bsObj.transform.rotation = dummy.transform.rotation;
 					
 					// PULSE DAMAGE
-	                GameObject hm2 = transform.parent.parent.gameObject;
-	                GameTile gt2 = hm2.GetComponent<GameTile>();
+	                GameTile gt2 = transform.parent.parent.gameObject.GetComponent<GameTile>();
 
 	                int batteryPosI = gt2.ID % gameManager.mapW;
 					int batteryPosJ = gt2.ID / gameManager.mapW;
@@ -548,8 +543,7 @@ public class TowerTurret : MonoBehaviour
 					// Scaled using pulseDamage as the base, not the blast's own damage.
 					p.damageMult = gameManager.Battery_GetDamageMultiplier(batteryPosI, batteryPosJ, pulseDamage);
 					
-					BoxCollider bster = bsObj.GetComponent<BoxCollider>();
-					bster.enabled = true;
+					bsObj.GetComponent<BoxCollider>().enabled = true;
 					
 					Destroy(dummy);
 					
@@ -579,8 +573,7 @@ public class TowerTurret : MonoBehaviour
 								
 				float origDamageMult = 1;
 
-                GameObject hm = transform.parent.parent.gameObject;
-                GameTile gt = hm.GetComponent<GameTile>();
+                GameTile gt = transform.parent.parent.gameObject.GetComponent<GameTile>();
 
                 int batteryPosI = gt.ID % gameManager.mapW;
 				int batteryPosJ = gt.ID / gameManager.mapW;
