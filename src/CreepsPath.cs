@@ -46,10 +46,10 @@ public class CreepsPath : MonoBehaviour
 		
 		if( ! motherBrainLevelSelect )
 		{
-			GameObject mothetGo = GameObject.Find("_MotherBrain_LevelSelect");
-			if( mothetGo )
+			GameObject motherBrainGo = GameObject.Find("_MotherBrain_LevelSelect");
+			if( motherBrainGo )
 			{
-				motherBrainLevelSelect = mothetGo.GetComponent<MotherBrain_LevelSelect>();
+				motherBrainLevelSelect = motherBrainGo.GetComponent<MotherBrain_LevelSelect>();
 			}
 		}
 		

@@ -119,19 +119,19 @@ public class LevelPackCover : MonoBehaviour
 	// Eg: 0001 0000 0000 0001 would == 2 if you meant to find the EARNED_GOLD_STAR: FLAG
 	int GetNumMatchingBadgeFlags(uint badgeFlags, uint flagToFind)
 	{
-		int num = 0;
+		int numMatches = 0;
 		if ((badgeFlags & flagToFind) != 0)
-			num += 1;
+			numMatches += 1;
 
 		badgeFlags >>= 10;
 		if ((badgeFlags & flagToFind) != 0)
-			num += 1;
+			numMatches += 1;
 		
 		badgeFlags >>= 10;
 		if ((badgeFlags & flagToFind) != 0)
-			num += 1;
+			numMatches += 1;
 					
-		return num;
+		return numMatches;
 	}
 	
 	void MaybeStartUnlockVisuals()
@@ -180,24 +180,24 @@ public class LevelPackCover : MonoBehaviour
 		int winsCount = 0;
 		int starsCount = 0;
 
-		int num;
-		num = _survivalLevelIDs != null ? _survivalLevelIDs.Length : 0;
+		int numLevels;
+		numLevels = _survivalLevelIDs != null ? _survivalLevelIDs.Length : 0;
 		uint badgeFlags = 0;
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < numLevels; ++i)
 		{
 			badgeFlags = Creeps1FileIO.GetBadgeFlagsForLevel(_survivalLevelIDs[i]);
 			winsCount += GetNumMatchingBadgeFlags(badgeFlags, BADGE_FLAGS_YOU_WON);
 			starsCount += GetNumMatchingBadgeFlags(badgeFlags, BADGE_FLAGS_EARNED_GOLD_STAR);
 		}
-		num = (_enduranceLevelIDs != null ? _enduranceLevelIDs.Length : 0);
-		for (int i = 0; i < num; ++i)
+		numLevels = (_enduranceLevelIDs != null ? _enduranceLevelIDs.Length : 0);
+		for (int i = 0; i < numLevels; ++i)
 		{
 			badgeFlags = Creeps1FileIO.GetBadgeFlagsForLevel(_enduranceLevelIDs[i]);
 			winsCount += GetNumMatchingBadgeFlags(badgeFlags, BADGE_FLAGS_YOU_WON);
 			starsCount += GetNumMatchingBadgeFlags(badgeFlags, BADGE_FLAGS_EARNED_GOLD_STAR);
 		}
-		num = (_doorbusterLevelIDs != null ? _doorbusterLevelIDs.Length : 0);
-		for (int i = 0; i < num; ++i)
+		numLevels = (_doorbusterLevelIDs != null ? _doorbusterLevelIDs.Length : 0);
+		for (int i = 0; i < numLevels; ++i)
 		{
 			badgeFlags = Creeps1FileIO.GetBadgeFlagsForLevel(_doorbusterLevelIDs[i]);
 			winsCount += GetNumMatchingBadgeFlags(badgeFlags, BADGE_FLAGS_YOU_WON);

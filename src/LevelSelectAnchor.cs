@@ -200,7 +200,7 @@ public class LevelSelectAnchor : MonoBehaviour
 		
 		uint badgeFlags = Creeps1FileIO.GetBadgeFlagsForLevel(levelID);
 		float extraOffset = 0;
-		float scaleMultiplierZ = 0;
+		float extraOffsetZ = 0;
 		
 		switch(difficulty)
 		{
@@ -213,7 +213,7 @@ public class LevelSelectAnchor : MonoBehaviour
 
 				// Lower rows are shifted down and slightly nearer the camera in z.
 				extraOffset = -0.15f;
-				scaleMultiplierZ = -0.01f;
+				extraOffsetZ = -0.01f;
 				break;
 			case Difficulty.hard:
 			default:
@@ -221,7 +221,7 @@ public class LevelSelectAnchor : MonoBehaviour
 				badgeFlags >>= 20;
 
 				extraOffset = -0.3f;
-				scaleMultiplierZ = -0.02f;
+				extraOffsetZ = -0.02f;
 				break;
 		}
 		
@@ -300,7 +300,7 @@ public class LevelSelectAnchor : MonoBehaviour
 		float slot1OffsetRight = -((slotRight-1) / 2.0f) * fixedIconSpacingFromCode;
 		subGroupRight.transform.Translate(1.05f + slot1OffsetRight, 0.83f, 0);
 		
-		badgesGroup.transform.Translate(0, extraOffset, -0.7f + scaleMultiplierZ);
+		badgesGroup.transform.Translate(0, extraOffset, -0.7f + extraOffsetZ);
 	}
 	
 	// Update is called once per frame

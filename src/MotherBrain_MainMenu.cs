@@ -211,12 +211,12 @@ public class MotherBrain_MainMenu : MonoBehaviour
 		System.IO.FileStream file = new System.IO.FileStream(Application.persistentDataPath + "/gip_u.txt", System.IO.FileMode.Open);
 		System.IO.BinaryReader reader = new System.IO.BinaryReader(file);
 		
-		int _levelID = reader.ReadInt32();
+		int levelID = reader.ReadInt32();
 		
 		reader.Close();
 		file.Close();
 		
-		SetGameScene(_levelID);
+		SetGameScene(levelID);
 		// The flag must be set before the loading scene starts so it restores the saved game
 		// instead of beginning the level fresh.
 		GlobalData._resumeGIP = true;

@@ -247,10 +247,10 @@ public class Projectile : MonoBehaviour {
         if( gameManager.currentDoodadTarget ) {
             // Range is measured to the edge, where the radius is 0.125 times the absolute x scale,
             // so a flipped negative scale still gives a positive radius.
-            var blastRadius = Mathf.Abs( gameManager.currentDoodadTarget.transform.localScale.x * 0.125f );
+            var targetRadius = Mathf.Abs( gameManager.currentDoodadTarget.transform.localScale.x * 0.125f );
             var targetDir = gameManager.currentDoodadTarget.transform.position - transform.position;
             targetDir.z = 0f;
-            var distToTarget = targetDir.magnitude - blastRadius;
+            var distToTarget = targetDir.magnitude - targetRadius;
         
             if( distToTarget <= acquireRange ) {
                 targetObj = gameManager.currentDoodadTarget;
@@ -266,10 +266,10 @@ public class Projectile : MonoBehaviour {
             if( !thisGuy )
                 continue;
                 
-            var blastRadius = Mathf.Abs( thisGuy.transform.localScale.x * 0.125f );
+            var targetRadius = Mathf.Abs( thisGuy.transform.localScale.x * 0.125f );
             var targetDir = thisGuy.GetSpriteCenter() - transform.position;
             targetDir.z = 0f;
-            var distToTarget = targetDir.magnitude - blastRadius;
+            var distToTarget = targetDir.magnitude - targetRadius;
             if( distToTarget > acquireRange ) {
                 continue;
             }

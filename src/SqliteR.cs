@@ -143,7 +143,7 @@ public class SqliteR
 
 	public void ExecuteNonQuery(string query)
 	{
-	    Query2(query);
+	    Query(query);
 
 	}
 
@@ -154,7 +154,7 @@ public class SqliteR
    /// <returns>A collection of data.</returns>
 	public DataTable ExecuteQuery(string query)
 	{
-		return Query2(query, true);
+		return Query(query, true);
 	}
     /// <summary>
     /// Query functionality dispatch
@@ -163,7 +163,7 @@ public class SqliteR
     /// <param name="isReadQuery">Should we read query results.</param>
     /// <returns>Query results</returns>
 
-    DataTable Query2(string query, bool isReadQuery = false)
+    DataTable Query(string query, bool isReadQuery = false)
     {
         // CloseDatabase nulls db after an error, so the next query reopens it.
         if (db == null)
