@@ -86,6 +86,6 @@ public class Battery : MonoBehaviour
 	public int GetCurrentSellValue()
 	{
 		// Cost times charge times 0.8, floored: cost 100 at half charge gives 40.
-		return (int)((float)towerData.towerCosts[6] * (power / maxPower) * 0.8f);
+		return (int)((float)towerData.towerCosts[(int)TowerType.Battery] * (power / maxPower) * 0.8f);
 	}
 }

@@ -65,8 +65,7 @@ public class HelpStats : MonoBehaviour
 		{
 			for (int j=0; j<12; j++)
 			{
-				int numLevels = GetTotalNumLevelsOfType( (LEVEL_TYPE)i, (Tileset)j );
-				totalLevels += numLevels;
+				totalLevels += GetTotalNumLevelsOfType( (LEVEL_TYPE)i, (Tileset)j );
 			}
 		}
 	}

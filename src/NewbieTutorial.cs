@@ -96,12 +96,12 @@ public class NewbieTutorial : MonoBehaviour
 		Newbie1.SetActive(false);
 		Newbie2.SetActive(true);
 		
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(3,3);
+		gameTile = gameManager.GetGameTile(3,3);
 		
 	
-		gameTile1.SendMessage("OnRelease");
+		gameTile.SendMessage("OnRelease");
 	}
 	
 
@@ -113,14 +113,14 @@ public class NewbieTutorial : MonoBehaviour
 		// Lets the game run for 4 seconds before step 4 appears.
 		timer1 = 4;
 		
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(3,3);
+		gameTile = gameManager.GetGameTile(3,3);
 		
 	
-		gameTile1.SendMessage("BuildTowerNormally",TowerType.Blaster);
+		gameTile.SendMessage("BuildTowerNormally",TowerType.Blaster);
 		
-		gameTile1.myBuildMenu.SendMessage("Hide");
+		gameTile.myBuildMenu.SendMessage("Hide");
 		
 		gameManager.UnpauseGame();
 		
@@ -135,12 +135,12 @@ public class NewbieTutorial : MonoBehaviour
 		
 		timer1 = 4;
 		
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(4,4);
+		gameTile = gameManager.GetGameTile(4,4);
 		
 	
-		gameTile1.SendMessage("OnRelease");
+		gameTile.SendMessage("OnRelease");
 		
 
 		gameManager.UnpauseGame();
@@ -155,12 +155,12 @@ public class NewbieTutorial : MonoBehaviour
 		
 		timer1 = 5;
 		
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(4,4);
+		gameTile = gameManager.GetGameTile(4,4);
 		
 	
-		gameTile1.SendMessage("OnRelease");
+		gameTile.SendMessage("OnRelease");
 		
 		gameManager.UnpauseGame();
 	}
@@ -172,12 +172,12 @@ public class NewbieTutorial : MonoBehaviour
 
 		
 
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(3,3);
+		gameTile = gameManager.GetGameTile(3,3);
 		
 	
-		gameTile1.SendMessage("OnRelease");
+		gameTile.SendMessage("OnRelease");
 	}
 	
 	void OnTap_Newbie9()
@@ -187,15 +187,15 @@ public class NewbieTutorial : MonoBehaviour
 		timer1 = 6;
 		
 		
-		GameTile gameTile1;
+		GameTile gameTile;
 		
 		
-		gameTile1 = gameManager.GetGameTile(3,3);
+		gameTile = gameManager.GetGameTile(3,3);
 		
 	
-		gameTile1.SendMessage("UpgradeTower",false);
+		gameTile.SendMessage("UpgradeTower",false);
 		
-		gameTile1.mySellUpgradeMenu.SendMessage("Hide");
+		gameTile.mySellUpgradeMenu.SendMessage("Hide");
 		
 		gameManager.UnpauseGame();
 		

@@ -33,8 +33,8 @@ public class NewsPanel1 : MonoBehaviour
 	/// </summary>
 	void MoveToShow() {
 		showingNews = true;
-		float err = transform.localPosition.z;
-		transform.localPosition = new Vector3(1.23f, 0f, err);
+		float z = transform.localPosition.z;
+		transform.localPosition = new Vector3(1.23f, 0f, z);
 	}
 	void MoveToHide() {
 		showingNews = false;
@@ -42,8 +42,8 @@ public class NewsPanel1 : MonoBehaviour
 	}
 	void MoveToLoading() {
 		showingNews = true;
-		float err = transform.localPosition.z;
-		transform.localPosition = new Vector3(0.23f, 0f, err);
+		float z = transform.localPosition.z;
+		transform.localPosition = new Vector3(0.23f, 0f, z);
 	}
 	
 	bool InternetAvailable() {

@@ -63,8 +63,7 @@ public class NewsPanel2 : MonoBehaviour
 	        yield break;
 	    }		
 		
-		string listing = www.text;
-        wwwStr2Array(listing);
+        wwwStr2Array(www.text);
 
         if (wwwListing.Count == 0)
 			yield break;

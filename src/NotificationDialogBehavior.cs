@@ -16,8 +16,7 @@ public class NotificationDialogBehavior : MonoBehaviour
         // Starting at zero hides the notice on its first Update unless Show is called first.
         fSecondsToShow = 0;
 
-        GameObject IAPNotificationText_Text = gameObject.transform.FindChild("Text").gameObject;
-        myText = IAPNotificationText_Text.GetComponent<tk2dTextMesh>();
+        myText = gameObject.transform.FindChild("Text").gameObject.GetComponent<tk2dTextMesh>();
     }
 
     void Start()

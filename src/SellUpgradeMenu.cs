@@ -33,10 +33,10 @@ public class SellUpgradeMenu : MonoBehaviour
 	{
 		appearing = true;
 		
-		buttonIconSpriteNames = new string[3];
-		buttonIconSpriteNames[0] = "biSell";
-		buttonIconSpriteNames[1] = "biUpgrade";
-		buttonIconSpriteNames[2] = "biActivate";
+		buttonIconSpriteNames = new string[(int)TowerData.SellUpgradeButtonType.numTypes];
+		buttonIconSpriteNames[(int)TowerData.SellUpgradeButtonType.Sell] = "biSell";
+		buttonIconSpriteNames[(int)TowerData.SellUpgradeButtonType.Upgrade] = "biUpgrade";
+		buttonIconSpriteNames[(int)TowerData.SellUpgradeButtonType.Activate] = "biActivate";
 		
 		// fetch TowerData and store local
 		if( !towerData)
@@ -128,8 +128,6 @@ public class SellUpgradeMenu : MonoBehaviour
 		}
 		else
 		{
-			// Relies on the enum values lining up with the icon array: Sell 0, Upgrade 1, Activate
-			// 2.
 			string spriteName = buttonIconSpriteNames[ (int)buttonType];
 			suButton.mySprite.spriteId = suButton.mySprite.GetSpriteIdByName( spriteName);
 		}

@@ -34,12 +34,12 @@ public class Tutorial_TapGameTile : MonoBehaviour
 	
 	void OnTap()
 	{
-		GameTile gameTile1;
+		GameTile gameTile;
 		
-		gameTile1 = gameManager.GetGameTile(tileX,tileY);
+		gameTile = gameManager.GetGameTile(tileX,tileY);
 		
 	
-		gameTile1.SendMessage("OnRelease");
+		gameTile.SendMessage("OnRelease");
 	}
 	
 }

@@ -49,7 +49,6 @@ public class WhirlwindTower : MonoBehaviour
 		gameManager.mySpider = (GameObject) Instantiate(TornadoPrefab);
 		gameManager.mySpider.transform.localScale = Vector3.one;
 
-        Tornado g = gameManager.mySpider.GetComponent<Tornado>();
-        g.ArriveAt(gameManager.Dest_i, gameManager.Dest_j);
+        gameManager.mySpider.GetComponent<Tornado>().ArriveAt(gameManager.Dest_i, gameManager.Dest_j);
 	}
 }
