@@ -72,15 +72,15 @@ namespace UnityEngine
 		internal static Dictionary<string, int> prefs;
 		static string loadedFrom;
 
-		static string File_ { get { return Path.Combine(Engine.persistentDataPath, "PlayerPrefs.txt"); } }
+		static string PrefsFile { get { return Path.Combine(Engine.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, int> Prefs
 		{
 			get
 			{
-				if (prefs != null && loadedFrom == File_) return prefs;
+				if (prefs != null && loadedFrom == PrefsFile) return prefs;
 				prefs = new Dictionary<string, int>();
-				loadedFrom = File_;
+				loadedFrom = PrefsFile;
 				if (File.Exists(loadedFrom))
 					foreach (string line in File.ReadAllLines(loadedFrom))
 					{
@@ -98,7 +98,7 @@ namespace UnityEngine
 			var lines = new List<string>();
 			foreach (KeyValuePair<string, int> kv in Prefs) lines.Add(kv.Key + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture));
 			Directory.CreateDirectory(Engine.persistentDataPath);
-			File.WriteAllLines(File_, lines);
+			File.WriteAllLines(PrefsFile, lines);
 		}
 	}
 }

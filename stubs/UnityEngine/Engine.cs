@@ -348,10 +348,10 @@ namespace UnityEngine
 		{
 			for (Type t = s.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
-				bool stand = t.Assembly == typeof(Engine).Assembly;
+				bool isStandIn = t.Assembly == typeof(Engine).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(stand || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(isStandIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					object v;
 					if (Copy(f.GetValue(s), f.FieldType, map, depth, out v)) f.SetValue(d, v);
 				}
