@@ -101,9 +101,9 @@ public class rui_instantbutton3 : MonoBehaviour
             // Both axes are divided by the screen height so the threshold is resolution
             // independent: on a 1000-pixel-high screen, moving 80 pixels or more cancels the
             // release.
-            float fxDelta = Mathf.Abs((delta.x / (float)Screen.height));
-            float fyDelta = Mathf.Abs((delta.y / (float)Screen.height));
-            float fzDelta = Mathf.Abs((delta.z / (float)Screen.height));
+            float fxDelta = Mathf.Abs(delta.x / (float)Screen.height);
+            float fyDelta = Mathf.Abs(delta.y / (float)Screen.height);
+            float fzDelta = Mathf.Abs(delta.z / (float)Screen.height);
             float THRESHOLD = 0.08f;
 
             // The interface normal cases should have normal release
