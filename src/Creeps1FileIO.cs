@@ -110,13 +110,13 @@ public static class Creeps1FileIO
 			{
 				return;
 			}
+			if (countPossible)
+			{
+				total += levelIDs.Length;
+				return;
+			}
 			foreach (int levelID in levelIDs)
 			{
-				if (countPossible)
-				{
-					++total;
-					continue;
-				}
 				uint badgeFlags = GetBadgeFlagsForLevel(levelID);
 				for (int shift = 0; shift <= 20; shift += 10)
 				{

@@ -101,7 +101,7 @@ public class Obstacle : MonoBehaviour
 		}
 		else
 		{
-			// other shots fly on through creeps but are stopped here
+			// any other shot ends here
 			proj.isDead = true;
 			if (proj.myPool != null)
 			{

@@ -48,7 +48,8 @@ public class SellUpgradeMenuButton : MonoBehaviour
 	
 	void UpgradeTower()
 	{
-		// Activation takes precedence; the purchase is tried only when the tower is not activated.
+		// Activation takes precedence; the purchase is tried only when this press does not activate
+		// the tower.
 		if( myTower.activateInsteadOfUpgrade &&
 			myTower.activateIsReady &&
 			!gameManager.powerTowerIsActive)
@@ -57,7 +58,6 @@ public class SellUpgradeMenuButton : MonoBehaviour
 	
 			transform.parent.gameObject.SendMessage( "Hide");
 		}
-
 		// check have enough money to complete purchase!
 		else if( myTower.upgradeToThisTowerPrefab != null &&
 		    gameManager.numCoins >= myTower.upgradeCost)
