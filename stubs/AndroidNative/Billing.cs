@@ -9,7 +9,6 @@ public class GooglePurchaseTemplate
 
 public class GoogleProductTemplate
 {
-	public string SKU;
 	public string price;
 }
 
@@ -63,7 +62,7 @@ public class AndroidInAppPurchaseManager : Singletone<AndroidInAppPurchaseManage
 	public void retrieveProducDetails()
 	{
 		foreach (string sku in skus)
-			inventory.products[sku] = new GoogleProductTemplate { SKU = sku, price = sku.StartsWith("bundle") ? "$1.99" : "$0.99" };
+			inventory.products[sku] = new GoogleProductTemplate { price = sku.StartsWith("bundle") ? "$1.99" : "$0.99" };
 		later(() => dispatch("on_retrieve_produc_finished", new BillingResult(0, "Inventory refresh successful.")));
 	}
 

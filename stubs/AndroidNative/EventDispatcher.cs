@@ -7,7 +7,6 @@ public delegate void DataEventHandlerFunction(CEvent e);
 
 public class CEvent
 {
-	public string name;
 	public object data;
 	public EventDispatcher dispatcher;
 }
@@ -18,7 +17,6 @@ public class EventDispatcher : MonoBehaviour
 
 	public void addEventListener(string name, EventHandlerFunction f) { Add(name, f); }
 	public void addEventListener(string name, DataEventHandlerFunction f) { Add(name, f); }
-	public void removeEventListener(string name, EventHandlerFunction f) { Remove(name, f); }
 	public void removeEventListener(string name, DataEventHandlerFunction f) { Remove(name, f); }
 
 	void Add(string name, System.Delegate f)
@@ -35,7 +33,7 @@ public class EventDispatcher : MonoBehaviour
 	public void dispatch(string name, object data = null)
 	{
 		if (!listeners.ContainsKey(name)) return;
-		CEvent e = new CEvent { name = name, data = data, dispatcher = this };
+		CEvent e = new CEvent { data = data, dispatcher = this };
 		foreach (System.Delegate f in listeners[name].ToArray()) {
 			if (f is EventHandlerFunction) ((EventHandlerFunction)f)();
 			else ((DataEventHandlerFunction)f)(e);

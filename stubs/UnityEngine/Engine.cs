@@ -36,7 +36,7 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static int building, frameCount;
 
-		class Routine { public MonoBehaviour owner; public IEnumerator e; public object wait; public int frame; public float until; public Coroutine handle; }
+		class Routine { public MonoBehaviour owner; public IEnumerator e; public object wait; public int frame; public Coroutine handle; }
 
 		public static void Print(string line) { output(line); }
 
@@ -295,7 +295,6 @@ namespace UnityEngine
 			if (!more) { r.handle.done = true; return false; }
 			r.wait = r.e.Current;
 			r.frame = frameCount;
-			if (r.wait is WaitForSeconds w) r.until = Time.time + w.seconds;
 			return true;
 		}
 		static bool Ready(Routine r)
@@ -303,8 +302,7 @@ namespace UnityEngine
 			if (r.wait is WWW www) return www.isDone;
 			if (r.wait is Coroutine co) return co.done;
 			if (r.wait is AsyncOperation op) return op.isDone;
-			if (frameCount <= r.frame) return false;
-			return !(r.wait is WaitForSeconds) || Time.time >= r.until;
+			return frameCount > r.frame;
 		}
 
 		// Instantiate: copies the tree and the serialized fields of its components (public or [SerializeField]

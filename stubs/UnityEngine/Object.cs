@@ -81,11 +81,6 @@ namespace UnityEngine
 
 	public sealed class Coroutine { internal bool done; }
 
-	public sealed class WaitForSeconds
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
